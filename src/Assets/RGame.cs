@@ -237,8 +237,8 @@ namespace Ralvelia
 
                 colors[v] = colors[v + 1] = colors[v + 2] = colors[v + 3] = c;
 
-                float p1 = RGame.WeightedAverage(atlas_left_top[tex_index].y, atlas_right_bottom[tex_index].y, 0.5f - partial * 0.5f);
-                float p2 = RGame.WeightedAverage(atlas_left_top[tex_index].y, atlas_right_bottom[tex_index].y, 0.5f + partial * 0.5f);
+                float p1 = WeightedAverage(atlas_left_top[tex_index].y, atlas_right_bottom[tex_index].y, 0.5f - partial * 0.5f);
+                float p2 = WeightedAverage(atlas_left_top[tex_index].y, atlas_right_bottom[tex_index].y, 0.5f + partial * 0.5f);
 
                 if (!flip)
                 {
@@ -298,8 +298,8 @@ namespace Ralvelia
 
                 colors[v] = colors[v + 1] = colors[v + 2] = colors[v + 3] = c;
 
-                float p1 = RGame.WeightedAverage(atlas_left_top[tex_index].y, atlas_right_bottom[tex_index].y, 0.5f - partial * 0.5f);
-                float p2 = RGame.WeightedAverage(atlas_left_top[tex_index].y, atlas_right_bottom[tex_index].y, 0.5f + partial * 0.5f);
+                float p1 = WeightedAverage(atlas_left_top[tex_index].y, atlas_right_bottom[tex_index].y, 0.5f - partial * 0.5f);
+                float p2 = WeightedAverage(atlas_left_top[tex_index].y, atlas_right_bottom[tex_index].y, 0.5f + partial * 0.5f);
 
                 if (!flip)
                 {

@@ -34,6 +34,8 @@ namespace Ralvelia {
 		public const float DEGREES_15 = 0.2617993878f;
 		public const float DEGREES_1 = 0.0174532925f;
 		public const float DEGREES_0 = 0f;
+		public const float PI = DEGREES_180;
+		public const float TWO_PI = DEGREES_360;
 		public int atlas_width;
 		public int atlas_height;
 		public AtlasCoord[]	atlas_coordinates;
