@@ -41,8 +41,7 @@ namespace Ralvelia
 			type = t;
 			owner = p;
 			side = s;
-			bounce = 1;
-			deceleration = 0;
+			bounce = 1;	// reflex shots bounce fully
 
 			float spd;
 			switch (type)

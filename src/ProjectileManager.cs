@@ -30,9 +30,9 @@ namespace Ralvelia
 			int n = next_projectile;
 			for (int i = 0; i < MAX_PROJECTILES; i++)
 			{
-				n = (next_projectile + i) % MAX_PROJECTILES;
-				if (!projectile[n].alive)
+				if (!projectile[(next_projectile + i) % MAX_PROJECTILES].alive)
 				{
+					n = (next_projectile + i) % MAX_PROJECTILES;
 					break;
 				}
 			}
