@@ -134,6 +134,8 @@ namespace Ralvelia.Host
 		{
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			sb.Append("[frame " + frame + "] " + game.game_state + " sub " + game.sub_state + " sel " + game.menu_selection + "/" + game.menu_selection2);
+			if (game.game_state == GameState.GS_GAMEPLAY)
+				sb.Append(" score " + game.score_total + " lives " + game.num_lives + " enemies " + game.enemy_manager.num_enemies + " shots " + game.projectile_manager.num_player_projectiles);
 			for (int k = 0; k < game.ui_manager.Length; k++)
 			{
 				for (int i = 0; i < UIManager.MAX_ELEMENTS; i++)
