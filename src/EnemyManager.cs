@@ -8,7 +8,7 @@ namespace Ralvelia
 		public const float SHIELD_RANGE = 150;		// Reach of a shield generator
 
 		public Enemy[] enemy;
-		public int[] sorter;		// Indices of the live enemies, first num_enemies of them
+		public int[] sorter;		// Indices of the live enemies as of the last sort, first num_enemies of them
 		public int num_enemies;
 		public int next_enemy;
 		public RGame game;
@@ -38,23 +38,28 @@ namespace Ralvelia
 
 		public void AddEnemy(Vector2 pos, float rot, EnemyType type, bool instant)
 		{
-			// num_enemies also counts the ones killed since the last sort, so the level's limit is never passed
-			if (num_enemies >= game.d_max_enemies)
+			// Count the live ones (some may have died since the last sort) and find the next free slot
+			int live = 0;
+			int n = -1;
+			for (int i = 0; i < MAX_ENEMIES; i++)
+			{
+				int s = (next_enemy + i) % MAX_ENEMIES;
+				if (enemy[s].alive)
+				{
+					live++;
+				}
+				else if (n < 0)
+				{
+					n = s;
+				}
+			}
+			// Never more than the level allows
+			if (live >= game.d_max_enemies)
 			{
 				return;
 			}
-			for (int i = 0; i < MAX_ENEMIES; i++)
-			{
-				int n = (next_enemy + i) % MAX_ENEMIES;
-				if (!enemy[n].alive)
-				{
-					enemy[n].Create(pos, n, rot, type, instant);
-					sorter[num_enemies] = n;
-					num_enemies++;
-					next_enemy = (n + 1) % MAX_ENEMIES;
-					return;
-				}
-			}
+			enemy[n].Create(pos, n, rot, type, instant);
+			next_enemy = (n + 1) % MAX_ENEMIES;
 		}
 
 		public void Update()
@@ -86,17 +91,15 @@ namespace Ralvelia
 			{
 				enemy[i].shielded = false;
 			}
-			for (int i = 0; i < num_enemies; i++)
+			for (int i = 0; i < MAX_ENEMIES; i++)
 			{
-				Enemy s = enemy[sorter[i]];
-				if (s.alive && s.shielder)
+				if (enemy[i].alive && enemy[i].shielder)
 				{
-					for (int j = 0; j < num_enemies; j++)
+					for (int j = 0; j < MAX_ENEMIES; j++)
 					{
-						Enemy e = enemy[sorter[j]];
-						if (e.alive && !e.shielder && (e.position - s.position).SqrMagnitude() < range_sq)
+						if (enemy[j].alive && !enemy[j].shielder && (enemy[j].position - enemy[i].position).SqrMagnitude() < range_sq)
 						{
-							e.shielded = true;
+							enemy[j].shielded = true;
 						}
 					}
 				}

@@ -5,22 +5,6 @@ namespace Ralvelia.Tests
 	// The achievements screen, earning one in play, and the rules of the counters.
 	public class AchievementTests
 	{
-		static string Press(params string[] keys)
-		{
-			string s = string.Empty;
-			foreach (string k in keys)
-				s += "1 " + k + "\n1\n";
-			return s;
-		}
-
-		static Host.HostScene AtMainMenu(string prefs = null)
-		{
-			var g = TestGame.Start(prefs);
-			g.Run("2\n1 \"ace\\n\"\n40");
-			Assert.Equal(GameState.GS_MAIN_MENU, g.game.game_state);
-			return g;
-		}
-
 		// what the screen's header shows
 		static string CompleteText(RGame game)
 		{
@@ -42,8 +26,8 @@ namespace Ralvelia.Tests
 		[Fact]
 		public void ScreenListsTwentyAndEscapeReturns()
 		{
-			var g = AtMainMenu();
-			g.Run(Press("DownArrow", "DownArrow", "Return") + "5");
+			var g = TestGame.AtMainMenu();
+			g.Run(TestGame.Press("DownArrow", "DownArrow", "Return") + "5");
 			Assert.Equal(GameState.GS_ACHIEVEMENTS, g.game.game_state);
 			Assert.True(g.game.ui_manager[1].TypeExists(UIElementType.ACHIEVEMENT_MENU));
 			Assert.Equal("0/20", CompleteText(g.game));
@@ -51,7 +35,7 @@ namespace Ralvelia.Tests
 				Assert.Equal(g.game.achievements.achieve_names[i].ToUpper(), g.game.achievements.achieve_names[i]);
 			Assert.Equal(-1L, g.game.achievements.achieve_value[(int)Achievement.WEAPON_SWITCHER]);	// shown as "-"
 			Assert.Equal("0:00:00", g.game.FloatToStringTimeHours(g.game.achievements.achieve_value[0]));
-			g.Run(Press("Escape") + "5");
+			g.Run(TestGame.Press("Escape") + "5");
 			Assert.Equal(GameState.GS_MAIN_MENU, g.game.game_state);
 		}
 
@@ -59,21 +43,21 @@ namespace Ralvelia.Tests
 		public void WeaponSwitchEarnsOnceAndIsKeptAfterQuit()
 		{
 			string prefs = TestGame.PrefsFile();
-			var g = AtMainMenu(prefs);
-			g.Run(Press("Return", "Return", "Return") + "10\n" + Press("Return") + "5");	// WAVES, wave 1, NORMAL: into play
+			var g = TestGame.AtMainMenu(prefs);
+			g.Run(TestGame.Press("Return", "Return", "Return") + "10\n" + TestGame.Press("Return") + "5");	// WAVES, wave 1, NORMAL: into play
 			Assert.Equal(GameState.GS_GAMEPLAY, g.game.game_state);
-			g.Run(Press("Space") + "30");
+			g.Run(TestGame.Press("Space") + "30");
 			Assert.True(g.game.achievements.achieve_complete[(int)Achievement.WEAPON_SWITCHER]);
 			Assert.Equal(1, Popups(g.game));
-			g.Run(Press("Space") + "30");
+			g.Run(TestGame.Press("Space") + "30");
 			Assert.Equal(1, Popups(g.game));	// no second popup
-			g.Run("400\n" + Press("Return", "Space", "Space") + "60");	// past the upgrade menu into the wave
+			g.Run("400\n" + TestGame.Press("Return", "Space", "Space") + "60");	// past the upgrade menu into the wave
 			Assert.Equal(5, g.game.sub_state);
-			g.Run(Press("Escape") + "10\n" + Press("DownArrow", "Return", "DownArrow", "Return") + "30");	// QUIT, YES: saves
+			g.Run(TestGame.Press("Escape") + "10\n" + TestGame.Press("DownArrow", "Return", "DownArrow", "Return") + "30");	// QUIT, YES: saves
 			Assert.Equal(GameState.GS_WAVES_SELECT, g.game.game_state);
 
-			g = AtMainMenu(prefs);
-			g.Run(Press("DownArrow", "DownArrow", "Return") + "5");
+			g = TestGame.AtMainMenu(prefs);
+			g.Run(TestGame.Press("DownArrow", "DownArrow", "Return") + "5");
 			Assert.Equal(GameState.GS_ACHIEVEMENTS, g.game.game_state);
 			Assert.True(g.game.achievements.achieve_complete[(int)Achievement.WEAPON_SWITCHER]);
 			Assert.Equal("1/20", CompleteText(g.game));

@@ -18,6 +18,24 @@ namespace Ralvelia.Tests
 			return new HostScene();
 		}
 
+		// each key pressed for a frame, then released for a frame
+		public static string Press(params string[] keys)
+		{
+			string s = string.Empty;
+			foreach (string k in keys)
+				s += "1 " + k + "\n1\n";
+			return s;
+		}
+
+		// a first start: the profile ACE, then the main menu
+		public static HostScene AtMainMenu(string prefs = null)
+		{
+			HostScene g = Start(prefs);
+			g.Run("2\n1 \"ace\\n\"\n40");
+			Assert.Equal(GameState.GS_MAIN_MENU, g.game.game_state);
+			return g;
+		}
+
 		public static string PrefsFile(string dir = null)
 		{
 			return Path.Combine(dir ?? Directory.CreateTempSubdirectory("ralvelia").FullName, "PlayerPrefs.txt");
