@@ -136,6 +136,12 @@ namespace Ralvelia.Host
 			sb.Append("[frame " + frame + "] " + game.game_state + " sub " + game.sub_state + " sel " + game.menu_selection + "/" + game.menu_selection2);
 			if (game.game_state == GameState.GS_GAMEPLAY)
 				sb.Append(" score " + game.score_total + " lives " + game.num_lives + " enemies " + game.enemy_manager.num_enemies + " shots " + game.projectile_manager.num_player_projectiles);
+			if (game.game_state == GameState.GS_WAVES_SELECT || game.game_state == GameState.GS_CHALLENGE_SELECT)
+			{
+				sb.Append(" | " + game.GetScoreboardName(game.sb_state) + " page " + (game.sb_page + 1) + ": " + game.sb_status);
+				for (int i = 0; i < 10 && game.sb_scores[i] > 0; i++)
+					sb.Append(" " + game.sb_names[i] + " " + game.sb_scores[i] + " (" + game.sb_extras[i] + ")");
+			}
 			for (int k = 0; k < game.ui_manager.Length; k++)
 			{
 				for (int i = 0; i < UIManager.MAX_ELEMENTS; i++)
