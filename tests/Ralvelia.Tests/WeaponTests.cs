@@ -199,6 +199,15 @@ namespace Ralvelia.Tests
 			Assert.Equal(ProjectileType.PLAYER_SUPER_HOMING, Newest(g.game).type);
 		}
 
+		static int Count(RGame game, ItemType type)
+		{
+			int n = 0;
+			for (int i = 0; i < ItemManager.MAX_ITEMS; i++)
+				if (game.item_manager.item[i].alive && game.item_manager.item[i].type == type)
+					n++;
+			return n;
+		}
+
 		[Fact]
 		public void KillsDropBombsLivesAndMultipliers()
 		{
@@ -218,10 +227,11 @@ namespace Ralvelia.Tests
 			game.d_bomb_goal = game.bomb_kills + 1;
 			FireUntil(g, () => game.item_manager.CurrentPowerups(ItemType.BOMB) > 0);
 			game.d_bomb_goal = 1000;
+			int bombs = Count(game, ItemType.BOMB);	// kills in the same frames may drop more than one
 			Guard(game);
 			g.Run("40 F");
 			Assert.Equal(2, game.bombs_detonated);
-			Assert.Equal(0, game.item_manager.CurrentPowerups(ItemType.BOMB));
+			Assert.Equal(bombs - 1, Count(game, ItemType.BOMB));
 
 			// past the score threshold an extra life drops
 			int lives = game.num_lives;
