@@ -5,7 +5,7 @@ namespace Ralvelia
 	// One mesh of quads (4 vertices each) that RGame fills between StartDrawing and EndDrawing.
 	public class UnityRenderLayer : MonoBehaviour
 	{
-		public int MXnumQuads = 4096;
+		public int MXnumQuads = 16383;
 		public Vector3[] MXvertices;
 		public Vector2[] MXUVs;
 		public Color[] MXcolors;

@@ -902,7 +902,7 @@ namespace Ralvelia {
 						}
 
 					}
-					else if ( input.PushedBack() ) {
+					else if ( input.PushedBack() || ( pause_menu && player_manager.Unpause() ) ) {
 						if ( pause_menu ) {
 							pause_state = 0;
 							paused = false;

@@ -201,6 +201,10 @@ namespace Ralvelia.Tests
 			g.Run(TestGame.Press("Return") + "3");	// RESUME
 			Assert.False(g.game.paused);
 			Assert.Equal(SubState.PLAYING, g.game.sub_state);
+			g.Run(TestGame.Press("JoystickButton7") + "10");	// the gamepad's pause key opens the menu and shuts it again
+			Assert.True(g.game.paused);
+			g.Run(TestGame.Press("JoystickButton7") + "3");
+			Assert.False(g.game.paused);
 
 			g.Run(TestGame.Press("Escape") + "10");
 			int tip = g.game.pause_tips_index;
