@@ -1288,7 +1288,7 @@ namespace Ralvelia
                     {
                         tempn = game.cell_manager.cells[cell_num].object_nums[z];
                         u = position - game.projectile_manager.projectile[tempn].position;
-                        if (u.SqrMagnitude() < proj_size_sq)
+                        if (alive && u.SqrMagnitude() < proj_size_sq)
                         {
                             float dmg = game.projectile_manager.projectile[tempn].damage;
                             bool deflect = ApplyDamage(dmg, game.projectile_manager.projectile[tempn].direction, game.projectile_manager.projectile[tempn].position, game.projectile_manager.projectile[tempn].super, game.projectile_manager.projectile[tempn].push, game.projectile_manager.projectile[tempn].antishield);

@@ -121,7 +121,7 @@ namespace Ralvelia {
 					break;
 
 				case 4:
-					ending_fade = Mathf.Max( 0, 1.0f - ending_fade );	// fade in
+					ending_fade = Mathf.Max( 0, 1.0f - state_timer );	// fade in
 					fade_fill = state_timer;
 					if ( state_timer >= 1 ) {
 

@@ -67,7 +67,7 @@ namespace Ralvelia {
             if( decay != 0.0f ){
                 alpha -= RGame.FRAMETIME * decay;
                 if( alpha < 1.0f ){ 
-                    color.a = (byte)Mathf.Min( 255, (1.0f - (1.0f - alpha) * (1.0f - alpha) * (1.0f - alpha)) * 255 );
+                    color.a = Mathf.Min( 1.0f, 1.0f - (1.0f - alpha) * (1.0f - alpha) * (1.0f - alpha) );
                 }
             }
 

@@ -839,8 +839,9 @@ namespace Ralvelia {
 		}
 
 		public void ChallengeSelectUpdate() {
-			if (sub_state == 1) {
-				MouseSelectUpdate2();
+			if (sub_state == 1 && MouseSelectUpdate2()) {
+				sb_page = 0;
+				LoadSBData(sb_page, menu_selection2+1);
 			}
 			Vector2 pos = SCREEN_CENTER;
 			state_timer += FRAMETIME;

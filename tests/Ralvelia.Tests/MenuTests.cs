@@ -126,6 +126,17 @@ namespace Ralvelia.Tests
 			var g = AtOptionsRow(3, prefs);
 			g.Run(TestGame.Press("Return") + "3");
 			Assert.Equal(GameState.GS_CONTROLS_GAMEPAD, g.game.game_state);
+			UnityRenderLayer top = g.manager.render_layer_script[4];	// the two stick circles fade in with the screen
+			int circles = 0;
+			for (int q = 0; q < top.quads_used; q++)
+			{
+				if (top.MXUVs[q * 4] == new Vector2(g.game.atlas_left_top[12].x, g.game.atlas_right_bottom[12].y) && top.MXUVs[q * 4 + 2] == new Vector2(g.game.atlas_right_bottom[12].x, g.game.atlas_left_top[12].y))
+				{
+					Assert.True(top.MXcolors[q * 4].a < 0.5f);
+					circles++;
+				}
+			}
+			Assert.Equal(2, circles);
 			g.Run(TestGame.Press("Return", "JoystickButton3"));	// SELECT -> Y
 			Assert.Equal("Y", g.game.input.GetGamepadButtonName(0));
 			g.Run(TestGame.Press("UpArrow", "UpArrow", "UpArrow", "UpArrow", "UpArrow", "Return"));	// 360 names off

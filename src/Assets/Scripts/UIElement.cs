@@ -546,15 +546,15 @@ namespace Ralvelia
             float dist = 45;
             float dist2 = 150f;
             DrawStringSmall("MOVE", pos - Vector2.right * (dist2+1f) + Vector2.up * 1f, 0.65f, StringOffset.CENTER,game.C_ui_bg1, 255f);
-            game.DrawSpriteUI(pos - Vector2.right * dist2, dist / 60f, dist / 60f, game.C_ui_bg2, alpha * 255, 12);
+            game.DrawSpriteUI(pos - Vector2.right * dist2, dist / 60f, dist / 60f, game.C_ui_bg2, alpha, 12);
             Vector2 dir = Vector2.right * (dist * Input.GetAxis(game.input.left_x_axis) * game.input.left_x_dir) + Vector2.up * (dist * Input.GetAxis(game.input.left_y_axis) * game.input.left_y_dir);
             Color c = Color.Lerp(game.C_ui_o0, game.C_ui_o1, anim_state2);
-            game.DrawSpriteUI(pos - Vector2.right * dist2 + dir, 1f /4f, 1f / 4f, c, alpha*255, 49); 
+            game.DrawSpriteUI(pos - Vector2.right * dist2 + dir, 1f /4f, 1f / 4f, c, alpha, 49); 
 
             DrawStringSmall("FIRE", pos + Vector2.right*(dist2-2f) + Vector2.up * 1f, 0.65f, StringOffset.CENTER, game.C_ui_bg1, 255f);
-            game.DrawSpriteUI(pos + Vector2.right*dist2, dist/60f, dist/60f, game.C_ui_bg2, alpha * 255, 12);
+            game.DrawSpriteUI(pos + Vector2.right*dist2, dist/60f, dist/60f, game.C_ui_bg2, alpha, 12);
             dir = Vector2.right * (dist * Input.GetAxis(game.input.right_x_axis) * game.input.right_x_dir) + Vector2.up * (dist * Input.GetAxis(game.input.right_y_axis) * game.input.right_y_dir);
-            game.DrawSpriteUI(pos + Vector2.right * dist2 + dir, 1f/4f, 1f/4f, c, alpha*255, 49);
+            game.DrawSpriteUI(pos + Vector2.right * dist2 + dir, 1f/4f, 1f/4f, c, alpha, 49);
             pos.y += 85;
             DrawButtonHintLeft(game.GetButtonPrompt(1) + " - BACK", pos - Vector2.right * 400f);
 

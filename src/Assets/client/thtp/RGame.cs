@@ -400,6 +400,7 @@ namespace Ralvelia
 			h *= atlas_sprite_size [tex_index].y;
 			
 			if (quadIndex < this.numTotalQuads) {							
+				c.a = a;
 				int start_index = this.quadIndex * 4;				
 				
 				this.vertices [start_index].x = position.x - w;			
@@ -449,6 +450,7 @@ namespace Ralvelia
 				float sin = Mathf.Sin (rotation);
 				float cos = Mathf.Cos (rotation);	
 				
+				c.a = a;
 				int start_index = this.quadIndex * 4;				
 				
 				this.vertices [start_index].x = position.x - cos * w - sin * h;			

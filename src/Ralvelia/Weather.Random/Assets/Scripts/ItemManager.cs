@@ -56,6 +56,7 @@ namespace Ralvelia
 
         public int CreateItem(Vector2 pos, ItemType pt)
         {
+            item[next_item].Destroy(-1);
             item[next_item].Create(pos, next_item, pt);
             num_items++;
 
@@ -82,7 +83,6 @@ namespace Ralvelia
             {
                 // Overwrite oldest item
                 next_item = (next_item + 1) % MAX_ITEMS;
-                num_items--;
             }
         }
 
@@ -485,7 +485,7 @@ namespace Ralvelia
 
             for (int n = 0; n < PlayerManager.MAX_PLAYERS; n++)
             {
-                if (game.player_manager.player[n].alive)
+                if (alive && game.player_manager.player[n].alive)
                 {
                     pd = game.player_manager.player[n].position - position;
                     distSQ = pd.SqrMagnitude();
