@@ -248,6 +248,18 @@ namespace Ralvelia.Tests
 			FlyInto(g, ItemType.MULTIPLIER);
 			Assert.True(Shown(game, "MULTIPLIER INCREASE"));
 			Assert.Equal(mult + 2, game.score_multiplier);
+
+			// two bombs taken in one frame count each enemy they kill once
+			game.enemy_manager.DestroyAll();
+			Vector2 pp = game.player_manager.player[0].position;
+			for (int i = 0; i < 10; i++)
+				game.enemy_manager.CreateEnemyInstant(pp + Vector2.right * (150 + i * 3), 0, EnemyType.CREEPER);
+			game.enemy_manager.SortEnemies();
+			int bomb_kills = game.total_bomb_kills;
+			game.item_manager.CreateItem(pp, ItemType.BOMB);
+			game.item_manager.CreateItem(pp, ItemType.BOMB);
+			g.Run("1");
+			Assert.Equal(bomb_kills + 10, game.total_bomb_kills);
 		}
 
 		// Gameplay with no enemies and no shots, for the rules below

@@ -621,6 +621,7 @@ namespace Ralvelia {
 			for(int i=0;i<enemy_manager.num_enemies;i++)
 			{
 				index = enemy_manager.sorter[i];
+				if(!enemy_manager.enemy[index].alive) continue;
 				delta = enemy_manager.enemy[index].position - position;
 				distsq = delta.SqrMagnitude();
 				if(distsq < r2)
