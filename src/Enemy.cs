@@ -132,7 +132,7 @@ namespace Ralvelia
                     texture_index = 26;
                     texture_index2 = 27;
                     texture_index3 = 0; // Never collide
-                    scale.y = 0.55f + 0.11f;
+                    scale.y = ENEMY_SCALE + 0.11f;
                     scale.x = 0.6325f;
                     size = 15+3;
                     proj_size_sq = (15+3 + 5) * (15+3 + 5);
@@ -457,7 +457,7 @@ namespace Ralvelia
             }
             if (spawn_effects)
             {
-                game.particle_manager[4].CreateDebrisRotating(position, (int)((float)4 * exp_modifier), -0.1f, 0.1f, color3, color3, 0f, 0.1f, 0.0020f * exp_modifier, 0.003f * exp_modifier, 1f, 1.5f, 1f);
+                game.particle_manager[4].CreateDebrisRotating(position, (int)(4 * exp_modifier), -0.1f, 0.1f, color3, color3, 0f, 0.1f, 0.0020f * exp_modifier, 0.003f * exp_modifier, 1f, 1.5f, 1f);
             }
         }
         
@@ -477,11 +477,11 @@ namespace Ralvelia
                 {
                     if (counts && spawn_children && !game.two_player)
                     {
-                        game.particle_manager[0].CreateDotExplosion(position, (int)((float)12 * exp_modifier), 0.1f, 0.2f + 0.3f * exp_modifier, color2, color3, -0.015f, -0.010f);
+                        game.particle_manager[0].CreateDotExplosion(position, (int)(12 * exp_modifier), 0.1f, 0.2f + 0.3f * exp_modifier, color2, color3, -0.015f, -0.010f);
                     }
                     else
                     {
-                        game.particle_manager[0].CreateDotExplosion(position, (int)((float)6 * exp_modifier), 0.1f, 0.2f + 0.3f * exp_modifier, color2, color3, -0.015f, -0.010f);
+                        game.particle_manager[0].CreateDotExplosion(position, (int)(6 * exp_modifier), 0.1f, 0.2f + 0.3f * exp_modifier, color2, color3, -0.015f, -0.010f);
                     }
                     if (type == EnemyType.BULLET)
                     {
@@ -544,11 +544,11 @@ namespace Ralvelia
 
                 if (counts)
                 {
-                    game.particle_manager[4].CreateDebrisExplosion(position, (int)((float)5 * exp_modifier), 0.1f, 0.5f, color4, color3, 0.2f*scale.x, 0.4f*scale.x, 0.001f, 0.004f*scale.x, 0.7f, 1.2f, 1f);
+                    game.particle_manager[4].CreateDebrisExplosion(position, (int)(5 * exp_modifier), 0.1f, 0.5f, color4, color3, 0.2f*scale.x, 0.4f*scale.x, 0.001f, 0.004f*scale.x, 0.7f, 1.2f, 1f);
                 }
 
-                game.particle_manager[2].CreateStreakExplosion(position, (int)((float)22 * exp_modifier), 3, 7, color4, color3, -0.012f, -0.010f, Vector2.right * 0.15f + Vector2.up * 0.6f);
-                game.particle_manager[0].CreateDotExplosion(position, (int)((float)22 * exp_modifier), 0.3f + 0.9f * exp_modifier, 0.4f + 1.2f * exp_modifier, color3, color3, -0.015f, -0.010f);
+                game.particle_manager[2].CreateStreakExplosion(position, (int)(22 * exp_modifier), 3, 7, color4, color3, -0.012f, -0.010f, Vector2.right * 0.15f + Vector2.up * 0.6f);
+                game.particle_manager[0].CreateDotExplosion(position, (int)(22 * exp_modifier), 0.3f + 0.9f * exp_modifier, 0.4f + 1.2f * exp_modifier, color3, color3, -0.015f, -0.010f);
 
                 if (spawn_children && type == EnemyType.METEOR)
                 {
@@ -704,7 +704,7 @@ namespace Ralvelia
                     break;
 
                 case EnemyType.MINI:
-                    target_dir = game.AngleToVector(game.VectorToAngle(collide_normal) + (float)Math.PI + Random.Range(-1*(float)Mathf.PI/3, 1*(float)Mathf.PI/3));
+                    target_dir = game.AngleToVector(game.VectorToAngle(collide_normal) + (float)Math.PI + Random.Range(-1*Mathf.PI/3, 1*Mathf.PI/3));
                     movement.x = movement.y = direction.x = direction.y = 0;
                     speed = 0;
                     AddMotionOnce(target_dir*max_speed*0.5f);
@@ -1291,8 +1291,8 @@ namespace Ralvelia
                         if (alive && u.SqrMagnitude() < proj_size_sq)
                         {
                             float dmg = game.projectile_manager.projectile[tempn].damage;
-                            bool deflect = ApplyDamage(dmg, game.projectile_manager.projectile[tempn].direction, game.projectile_manager.projectile[tempn].position, game.projectile_manager.projectile[tempn].super, game.projectile_manager.projectile[tempn].push, game.projectile_manager.projectile[tempn].antishield);
-                            game.projectile_manager.projectile[tempn].Destroy(!deflect);
+                            bool damaged = ApplyDamage(dmg, game.projectile_manager.projectile[tempn].direction, game.projectile_manager.projectile[tempn].position, game.projectile_manager.projectile[tempn].super, game.projectile_manager.projectile[tempn].push, game.projectile_manager.projectile[tempn].antishield);
+                            game.projectile_manager.projectile[tempn].Destroy(!damaged);
                         }
                     }
                 }
