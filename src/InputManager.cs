@@ -126,10 +126,7 @@ namespace Ralvelia{
 
 		public int ConvertToNum(string s)
 		{
-			string tmp_string = s;
-			tmp_string = tmp_string.Remove(0, 4);
-			int num = int.Parse(tmp_string);
-			return num;
+			return int.Parse(s.Remove(0, 4));
 		}
 
 		public string GetMouseButtonName(int action)

@@ -342,9 +342,9 @@ namespace Ralvelia {
             temp_speed = move * (max_speed * (alpha * alpha * alpha) );
             
             if( super_firing ){
-                movement = (movement * 0.65f) + (temp_speed * 0.35f);
+                movement = (movement * sf_quick_out) + (temp_speed * sf_quick_in);
             } else {
-                movement = (movement * 0.65f) + (temp_speed * 0.35f);
+                movement = (movement * quick_out) + (temp_speed * quick_in);
             }
         }
 
@@ -589,8 +589,8 @@ namespace Ralvelia {
             
             if( game.input.PushedPause() ){
                 // prevent pausing from inside the menu
-                if( game.sub_state == 5 || game.sub_state == 6 ){
-                    game.audio.PlayCuePos( 33, position );
+                if( game.sub_state == SubState.PLAYING || game.sub_state == 6 ){
+                    game.audio.PlayCuePos( Cues.CUE_UI_CONFIRM, position );
                     game.paused = true;
                     game.pause_state = 0;
                     return;
