@@ -1267,13 +1267,13 @@ namespace Ralvelia
 			} else {
 				this.spawn_acc = this.game.WeightedAverage (1f, this.spawn_acc_max, this.game.c_speed);
 			}
-			this.spawn_mod = this.game.WeightedAverage (1.2f, 0.65f, (float)this.game.enemy_manager.num_enemies / 250f);
+			this.spawn_mod = this.game.WeightedAverage (1.2f, 0.65f, (float)this.game.enemy_manager.num_enemies / EnemyManager.MAX_ENEMIES);
 			if (this.game.practice) {
 				this.spawn_acc *= 0.9f;
 			} else {
-				int num = 20 + ((this.game.challenge >= 0) ? 80 : (this.game.wave_num * 2));
-				if (this.game.enemy_manager.num_enemies < num) {
-					this.spawn_mod *= this.game.WeightedAverage (1.5f, 1f, (float)this.game.enemy_manager.num_enemies / (float)num);
+				int min_enemies = 20 + ((this.game.challenge >= 0) ? 80 : (this.game.wave_num * 2));
+				if (this.game.enemy_manager.num_enemies < min_enemies) {
+					this.spawn_mod *= this.game.WeightedAverage (1.5f, 1f, (float)this.game.enemy_manager.num_enemies / (float)min_enemies);
 				}
 			}
 			this.spawn_acc *= this.spawn_mod;
@@ -1630,8 +1630,7 @@ namespace Ralvelia
 				}}
 			}
 			if (this.game.practice) {
-				int num = (int)((float)this.game.d_kill_goal * 0.1f);
-				this.game.d_kill_goal -= num;
+				this.game.d_kill_goal -= (int)((float)this.game.d_kill_goal * 0.1f);
 				this.game.d_enemy_move *= 0.9f;
 				this.game.d_enemy_move_min *= 0.9f;
 				this.game.d_enemy_move_max *= 0.9f;
@@ -1681,7 +1680,7 @@ namespace Ralvelia
 		
 		public void PlayerStart (float x, float y, int r, bool reset)
 		{
-			this.game.player_manager.CreatePlayers (RGame.ARENA_CENTER + Vector2.right * x + Vector2.up * y, 0.7853982f * (float)r, reset);
+			this.game.player_manager.CreatePlayers (RGame.ARENA_CENTER + Vector2.right * x + Vector2.up * y, RGame.DEGREES_45 * (float)r, reset);
 		}
 		
 		public void AddItem (float x, float y, ItemType it, bool extra)
@@ -1691,7 +1690,7 @@ namespace Ralvelia
 		
 		public void AddEnemy (float x, float y, int r, EnemyType et)
 		{
-			this.game.enemy_manager.CreateEnemy (RGame.ARENA_CENTER + Vector2.right * x + Vector2.up * y, 0.7853982f * (float)r, et);
+			this.game.enemy_manager.CreateEnemy (RGame.ARENA_CENTER + Vector2.right * x + Vector2.up * y, RGame.DEGREES_45 * (float)r, et);
 		}
 	}
 
