@@ -329,7 +329,7 @@ namespace Ralvelia {
 					case 3:
 						total_upgrades = GetTotalUpgrades( wave_num );
 
-						if ( ( challenge > -1 ) || ( total_upgrades > GetPlayerUpgrades( 0 ) ) || ( two_player && ( total_upgrades > GetPlayerUpgrades( 1 ) ) ) ) {
+						if ( ( challenge > ChallengeType.NOT_CHALLENGE ) || ( total_upgrades > GetPlayerUpgrades( 0 ) ) || ( two_player && ( total_upgrades > GetPlayerUpgrades( 1 ) ) ) ) {
 							upgrade_now = true;
 						}
 
@@ -349,7 +349,7 @@ namespace Ralvelia {
 						}
 
 						spawn_manager.SpawnLevel();
-						sub_state = 5;
+						sub_state = SubState.PLAYING;
 
 						if ( ( challenge < 0 ) && ( wave_num > 1 ) && ( wave_num < 9 ) && ( ballistics_timer < 3 ) ) {
 							int id  = ui_manager[0].CreateUIElement( SCREEN_CENTER + Vector2.up * ( arena_height * 0.5f - 64 ), 7000, UIElementType.JUST_TEXT, "HOLD " + GetButtonPrompt( 3 ) + " FIRE FASTER, MOVE SLOWER", "BALLISTICS MODE REMINDER" );
@@ -389,11 +389,11 @@ namespace Ralvelia {
 						}
 						break;
 
-					case 5:	// Normal gameplay
+					case SubState.PLAYING:	// Normal gameplay
 						wave_timer += FRAMETIME;
 						session_timer += FRAMETIME;
 
-						if ( challenge > -1 ) {
+						if ( challenge > ChallengeType.NOT_CHALLENGE ) {
 							c_timer -= FRAMETIME;
 							c_speed = Mathf.Max( 0, 1 - ( c_timer / CHALLENGE_TIME ) );
 							spawn_manager.ScaleChallenge( c_speed );
@@ -499,8 +499,8 @@ namespace Ralvelia {
 						if ( frame_effect > 0.75f ) {
 							frame_effect = 0;
 
-							particle_manager[ 1 ].CreateStreakExplosionOffset( SCREEN_CENTER, 22, 3, 7.5f, C_p1, C_p2, -0.012f, -0.010f, Vector2.right * 0.2f + Vector2.up * 0.5f, d_push );
-							particle_manager[ 0 ].CreateDotExplosionOffset( SCREEN_CENTER, 15, 2.5f, 3, C_p1, C_p2, -0.012f, -0.010f, d_push );
+							particle_manager[ (int)ParticleType.STREAK ].CreateStreakExplosionOffset( SCREEN_CENTER, 22, 3, 7.5f, C_p1, C_p2, -0.012f, -0.010f, Vector2.right * 0.2f + Vector2.up * 0.5f, d_push );
+							particle_manager[ (int)ParticleType.DOT ].CreateDotExplosionOffset( SCREEN_CENTER, 15, 2.5f, 3, C_p1, C_p2, -0.012f, -0.010f, d_push );
 						}
 						CreateExplosion( SCREEN_CENTER, d_push, d_push * 1.2f, 0.1f, false );
 						enemies_killed = 0;
@@ -518,8 +518,8 @@ namespace Ralvelia {
 						player_manager.MakeInvulnerable();
 						d_push = arena_width * ( state_timer ) * 0.4f;
 
-						particle_manager[ 1 ].CreateStreakExplosionOffset( SCREEN_CENTER, 22, 3, 7.5f, C_p1, C_p2, -0.012f, -0.010f, Vector2.right * 0.2f + Vector2.up * 0.5f, d_push );
-						particle_manager[ 0 ].CreateDotExplosionOffset( SCREEN_CENTER, 15, 2.5f, 3, C_p1, C_p2, -0.012f, -0.010f, d_push );
+						particle_manager[ (int)ParticleType.STREAK ].CreateStreakExplosionOffset( SCREEN_CENTER, 22, 3, 7.5f, C_p1, C_p2, -0.012f, -0.010f, Vector2.right * 0.2f + Vector2.up * 0.5f, d_push );
+						particle_manager[ (int)ParticleType.DOT ].CreateDotExplosionOffset( SCREEN_CENTER, 15, 2.5f, 3, C_p1, C_p2, -0.012f, -0.010f, d_push );
 
 						CreateExplosion( SCREEN_CENTER, d_push, d_push * 1.2f, 0.1f, false );
 
@@ -541,8 +541,8 @@ namespace Ralvelia {
 
 						CreateExplosion( SCREEN_CENTER, d_push, d_push * 1.2f, 0.1f, false );
 
-						particle_manager[ 1 ].CreateStreakExplosionOffset( SCREEN_CENTER, 22, 3, 7.5f, C_p1, C_p2, -0.012f, -0.010f, Vector2.right * 0.2f + Vector2.up * 0.5f, d_push );
-						particle_manager[ 0 ].CreateDotExplosionOffset( SCREEN_CENTER, 15, 2.5f, 3, C_p1, C_p2, -0.012f, -0.010f, d_push );
+						particle_manager[ (int)ParticleType.STREAK ].CreateStreakExplosionOffset( SCREEN_CENTER, 22, 3, 7.5f, C_p1, C_p2, -0.012f, -0.010f, Vector2.right * 0.2f + Vector2.up * 0.5f, d_push );
+						particle_manager[ (int)ParticleType.DOT ].CreateDotExplosionOffset( SCREEN_CENTER, 15, 2.5f, 3, C_p1, C_p2, -0.012f, -0.010f, d_push );
 
 						if ( state_timer > 1.5f ) {
 							stats.defeated_waves++;
@@ -643,7 +643,7 @@ namespace Ralvelia {
 
 		//========================================================================
 		public	bool	UpgradeWave( int wave ) {
-			if ( challenge > -1 ) {
+			if ( challenge > ChallengeType.NOT_CHALLENGE ) {
 				return true;
 			}
 			switch ( wave ) {
@@ -683,7 +683,7 @@ namespace Ralvelia {
 
 		//========================================================================
 		public	int		GetTotalUpgrades( int wave ) {
-			if ( challenge > -1 ) {
+			if ( challenge > ChallengeType.NOT_CHALLENGE ) {
 				return 3;
 			}
 
@@ -739,7 +739,7 @@ namespace Ralvelia {
 					break;
 
 				case 1:	// Selecting upgrades
-					int state = 0;
+					int players_done = 0;
 
 					for ( int i = 0; i < player_manager.num_players; i++ ) {
 						if ( player_state[i] == 1 ) {
@@ -755,7 +755,7 @@ namespace Ralvelia {
 							}
 						}
 						else if ( player_state[i] == 2 ) {	// Out of the way
-							state++;
+							players_done++;
 
 						}
 						else if ( input.PushedDown() ) {
@@ -796,7 +796,7 @@ namespace Ralvelia {
 							}
 						}
 					}
-					if ( state == player_manager.num_players ) {
+					if ( players_done == player_manager.num_players ) {
 						pause_state = 2;
 						pause_timer = 0;
 					}
@@ -918,7 +918,7 @@ namespace Ralvelia {
 						audio.PlayCue( Cues.CUE_UI_DESELECT );	// Deselect
 					}
 					else if ( pause_menu ) {
-						if ( ( challenge > -1 ) && ( input.PushedBomb() ) ) {	// Restart challenge
+						if ( ( challenge > ChallengeType.NOT_CHALLENGE ) && ( input.PushedBomb() ) ) {	// Restart challenge
 							ui_manager[2].DestroyAll();
 							paused = false;
 							pause_state = 0;
