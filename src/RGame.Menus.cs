@@ -21,22 +21,19 @@ namespace Ralvelia {
 			int hour = (int) (t / 3600f);
 			int min = (int) (t / 60f - 60f * hour);
 			int s = (int) (t - (60*min + 3600*hour));
-			string return_s = hour + ":" + ((min < 10) ? "0" : "") + min + ":" + ((s < 10) ? "0" : "") + s;
-			return return_s;
+			return hour + ":" + ((min < 10) ? "0" : "") + min + ":" + ((s < 10) ? "0" : "") + s;
 		}
 
 		public string FloatToStringTime(float t) {
 			int m = (int) (t / 60f);
 			int s = (int) (t - (60*m));
-			string return_s = m + ":" + ((s < 10) ? "0" : "") + s;
-			return return_s;
+			return m + ":" + ((s < 10) ? "0" : "") + s;
 		}
 
 		public string FloatToStringTimeTenths(float t) {
 			int m = (int) (t / 60f);
 			float sub_t = t - (60*m);
-			string return_s = m + ":" + ((sub_t < 10f) ? "0" : "") + FloatToString1Decimal(sub_t);
-			return return_s;
+			return m + ":" + ((sub_t < 10f) ? "0" : "") + FloatToString1Decimal(sub_t);
 		}
 
 		public string FloatToString1Decimal(float t) {
@@ -98,8 +95,6 @@ namespace Ralvelia {
 			state_timer = 0f;
 			sub_state = 0;
 
-			Vector2 auto_tl = (Vector2.right * arena_left) + (Vector2.up * arena_top);
-			Vector2 auto_br = (Vector2.right * arena_right) + (Vector2.up * arena_bottom);
 			wave_num = 1;
 			save_scoreboard = false;
 		}
@@ -228,7 +223,7 @@ namespace Ralvelia {
 								sub_state = 2;
 								state_timer = 0f;
 								player_name = player_profiles[menu_selection];
-								audio.PlayCue(33);
+								audio.PlayCue(Cues.CUE_UI_CONFIRM);
 								ui_manager[1].DestroyType(UIElementType.JUST_TEXT);
 								ui_manager[1].DestroyType(UIElementType.JUST_TEXT_MINOR);
 							}
@@ -242,7 +237,7 @@ namespace Ralvelia {
 										added = c;
 									}
 									player_profiles[menu_selection] += added;
-									audio.PlayCue(34);
+									audio.PlayCue(Cues.CUE_UI_DESELECT);
 								}
 							}
 						}
@@ -275,7 +270,7 @@ namespace Ralvelia {
 						ui_manager[1].DestroyAll();
 						sub_state = 2;
 						state_timer = 0f;
-						audio.PlayCue(29);
+						audio.PlayCue(Cues.CUE_UI_BACK);
 					}
 					break;
 				case 2:
@@ -320,10 +315,10 @@ namespace Ralvelia {
 						case 0: // In-Level Menu
 							if (input.PushedUp()) {
 								menu_selection = (menu_selection + 4) % 5;
-								audio.PlayCue(31);
+								audio.PlayCue(Cues.CUE_UI_MOVE);
 							} else if (input.PushedDown()) {
 								menu_selection = (menu_selection + 1) % 5;
-								audio.PlayCue(31);
+								audio.PlayCue(Cues.CUE_UI_MOVE);
 							} else if (input.PushedSelect()) {
 								switch (menu_selection) {
 									case 0: // New Game (Waves)
@@ -332,7 +327,7 @@ namespace Ralvelia {
 										state_timer = 0f;
 										ui_manager[1].DestroyAll();
 										next_game_state = GameState.GS_WAVES_SELECT;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 1: // Challenges
 										challenge = 0;
@@ -340,7 +335,7 @@ namespace Ralvelia {
 										state_timer = 0f;
 										ui_manager[1].DestroyAll();
 										next_game_state = GameState.GS_CHALLENGE_SELECT;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 2: // Achievements
 										challenge = 0;
@@ -348,18 +343,18 @@ namespace Ralvelia {
 										state_timer = 0f;
 										ui_manager[1].DestroyAll();
 										next_game_state = GameState.GS_ACHIEVEMENTS;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 3: // Options
 										sub_state = 0;
 										state_timer = 0f;
 										ui_manager[1].DestroyAll();
 										next_game_state = GameState.GS_OPTIONS;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 4: // Quit
 										ui_manager[1].DestroyAll();
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										sub_state = 2;
 										state_timer = 0f;
 										SaveToDevice();
@@ -408,32 +403,32 @@ namespace Ralvelia {
 						case 0: // In-Profile Menu (scroll through selections)
 							if (input.PushedUp()) {
 								menu_selection = (menu_selection + 4) % 5;
-								audio.PlayCue(31);
+								audio.PlayCue(Cues.CUE_UI_MOVE);
 							} else if (input.PushedDown()) {
 								menu_selection = (menu_selection + 1) % 5;
-								audio.PlayCue(31);
+								audio.PlayCue(Cues.CUE_UI_MOVE);
 							} else if (input.PushedBack()) {
 								sub_state = 0;
 								state_timer = 0.0f;
 								ui_manager[1].DestroyAll();
 								next_game_state = GameState.GS_OPTIONS;
-								audio.PlayCue(29);
+								audio.PlayCue(Cues.CUE_UI_BACK);
 							} else if (input.PushedSelect()) {
 								if (player_profiles[menu_selection] != string.Empty) {
 									player_name = player_profiles[menu_selection];
-									audio.PlayCue(33);
+									audio.PlayCue(Cues.CUE_UI_CONFIRM);
 								}
 							} else if (input.PushedWeapon()) {
 								old_name = player_profiles[menu_selection];
 								menu_state = 1;
-								audio.PlayCue(34);
+								audio.PlayCue(Cues.CUE_UI_DESELECT);
 							}
 							break;
 						case 1: // Typing in a profile
 							if (input.PushedBack()) {
 								menu_state = 0;
 								player_profiles[menu_selection] = old_name;
-								audio.PlayCue(29);
+								audio.PlayCue(Cues.CUE_UI_BACK);
 							} else {
 								foreach (char c in Input.inputString) {
 									if (c == "\b"[0]) {
@@ -446,7 +441,7 @@ namespace Ralvelia {
 										if (player_profiles[menu_selection].Length > 0) {
 											menu_state = 0;
 											player_name = player_profiles[menu_selection];
-											audio.PlayCue(33);
+											audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										}
 									} else {
 										if (player_profiles[menu_selection].Length < 15) {
@@ -458,7 +453,7 @@ namespace Ralvelia {
 													added = c;
 												}
 												player_profiles[menu_selection] += added;
-												audio.PlayCue(34);
+												audio.PlayCue(Cues.CUE_UI_DESELECT);
 											}
 										}
 									}
@@ -494,29 +489,29 @@ namespace Ralvelia {
 						case 0: // In-Level Menu
 							if (input.PushedUp()) {
 								menu_selection2 = (menu_selection2 + 9) % 10;
-								audio.PlayCue(31);
+								audio.PlayCue(Cues.CUE_UI_MOVE);
 							} else if (input.PushedDown()) {
 								menu_selection2 = (menu_selection2 + 1) % 10;
-								audio.PlayCue(31);
+								audio.PlayCue(Cues.CUE_UI_MOVE);
 							} else if (input.PushedBack()) {
 								sub_state = 0;
 								state_timer = 0f;
 								ui_manager[1].DestroyAll();
 								next_game_state = GameState.GS_MAIN_MENU;
-								audio.PlayCue(29);
+								audio.PlayCue(Cues.CUE_UI_BACK);
 							}
 							else if (input.PushedSelect()) {
 								switch (menu_selection2) {
 									case 0: // SFX
 										option_sfx = !option_sfx;
 										audio.volume_fx = (option_sfx == false) ? 0f : 1f;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 1: // MUSIC
 										option_music = !option_music;
 										audio.music_enabled = option_music;
 										audio.PlayCurrentTrack();
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 2: // TRACK
 										audio.music_cycle = !audio.music_cycle;
@@ -526,42 +521,42 @@ namespace Ralvelia {
 										state_timer = 0f;
 										ui_manager[1].DestroyAll();
 										next_game_state = GameState.GS_CONTROLS_GAMEPAD;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 4: // CONTROLS
 										sub_state = 0;
 										state_timer = 0f;
 										ui_manager[1].DestroyAll();
 										next_game_state = GameState.GS_CONTROLS;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 5: // PROFILES
 										sub_state = 0;
 										state_timer = 0f;
 										ui_manager[1].DestroyAll();
 										next_game_state = GameState.GS_PROFILES;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 6: // RELATIVE MOUSE
 										aim_relative = !aim_relative;
 										aim_pos = (aim_relative) ? Vector2.zero : SCREEN_CENTER;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 7: // SENSITIVITY
 										aim_sensitivity = (aim_sensitivity % 3) + 1;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 8: // VSYNC
 										option_vsync = !option_vsync;
 										QualitySettings.vSyncCount = (option_vsync) ? 1 : 0;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 									case 9: // ENDING (CREDITS)
 										sub_state = 0;
 										state_timer = 0.0f;
 										ui_manager[1].DestroyAll();
 										next_game_state = GameState.GS_ENDING;
-										audio.PlayCue(33);
+										audio.PlayCue(Cues.CUE_UI_CONFIRM);
 										break;
 								}
 							}
@@ -602,14 +597,14 @@ namespace Ralvelia {
 				case 1: // In-Menu: Scroll through controls, change them
 					if (input.PushedUp()) {
 						menu_selection = (menu_selection + 13) % 14;
-						audio.PlayCue(31);
+						audio.PlayCue(Cues.CUE_UI_MOVE);
 					} else if (input.PushedDown()) {
 						menu_selection = (menu_selection + 1) % 14;
-						audio.PlayCue(31);
+						audio.PlayCue(Cues.CUE_UI_MOVE);
 					} else if (input.PushedSelect()) {
 						sub_state = 2;
 						ui_manager[1].ui_element[menu_ui].anim_state3 = 1.0f;
-						audio.PlayCue(33);
+						audio.PlayCue(Cues.CUE_UI_CONFIRM);
 					} else if (input.PushedBack()) {
 						if (!input.MouseKBConflicts()) {
 							next_game_state = GameState.GS_OPTIONS;
@@ -617,27 +612,27 @@ namespace Ralvelia {
 							menu_selection = 0;
 							SaveToDevice();
 							ui_manager[1].DestroyAll();
-							audio.PlayCue(33);
+							audio.PlayCue(Cues.CUE_UI_CONFIRM);
 						} else {
 							sub_state = 3;
-							audio.PlayCue(30);
+							audio.PlayCue(Cues.CUE_UI_INVALID);
 						}
 					}
 					break;
 				case 2: // In-Change control Menu
 					if (Input.GetKeyDown(KeyCode.Escape)) {
 						sub_state = 1;
-						audio.PlayCue(29);
+						audio.PlayCue(Cues.CUE_UI_BACK);
 					} else if (input.CaptureMouseKBInput(menu_selection < 11)) {
 						input.AssignMouseKB(menu_selection);
 						sub_state = 1;
-						audio.PlayCue(33);
+						audio.PlayCue(Cues.CUE_UI_CONFIRM);
 					}
 					break;
 				case 3:
 					if (Input.anyKeyDown) {
 						sub_state = 1;
-						audio.PlayCue(29);
+						audio.PlayCue(Cues.CUE_UI_BACK);
 					}
 					break;
 			}
@@ -662,25 +657,25 @@ namespace Ralvelia {
 				case 1: // In-Menu: Scroll through controls, change them
 					if (input.PushedUp()) {
 						menu_selection = (menu_selection + 11 - 1) % 11;
-						audio.PlayCue(31);
+						audio.PlayCue(Cues.CUE_UI_MOVE);
 					} else if (input.PushedDown()) {
 						menu_selection = (menu_selection + 1) % 11;
-						audio.PlayCue(31);
+						audio.PlayCue(Cues.CUE_UI_MOVE);
 					} else if (input.PushedBallistic()) {
 						if (menu_selection > 6 && menu_selection < 11) {
 							input.InvertAxis(menu_selection - 7);
-							audio.PlayCue(34);
+							audio.PlayCue(Cues.CUE_UI_DESELECT);
 						}
 					} else if (input.PushedSelect()) {
 						if (menu_selection == 6) {
 							input.show_360_names = !input.show_360_names;
-							audio.PlayCue(30);
+							audio.PlayCue(Cues.CUE_UI_INVALID);
 						} else if (menu_selection < 6) {
 							sub_state = 2;
-							audio.PlayCue(33);
+							audio.PlayCue(Cues.CUE_UI_CONFIRM);
 						} else {
 							input.CycleAxis(menu_selection - 7);
-							audio.PlayCue(33);
+							audio.PlayCue(Cues.CUE_UI_CONFIRM);
 						}
 					} else if (input.PushedBack()) {
 						if (!input.GamepadButtonConflicts()) {
@@ -688,27 +683,27 @@ namespace Ralvelia {
 							sub_state = 0;
 							SaveToDevice();
 							ui_manager[1].DestroyAll();
-							audio.PlayCue(33);
+							audio.PlayCue(Cues.CUE_UI_CONFIRM);
 						} else {
 							sub_state = 3;
-							audio.PlayCue(30);
+							audio.PlayCue(Cues.CUE_UI_INVALID);
 						}
 					}
 					break;
 				case 2: // In-Change control Menu
 					if (Input.GetKeyDown(KeyCode.Escape)) {
 						sub_state = 1;
-						audio.PlayCue(29);
+						audio.PlayCue(Cues.CUE_UI_BACK);
 					} else if (input.CaptureGamepadInput()) {
 						input.AssignGamepad(menu_selection);
 						sub_state = 4;
-						audio.PlayCue(33);
+						audio.PlayCue(Cues.CUE_UI_CONFIRM);
 					}
 					break;
 				case 3:
 					if (Input.anyKeyDown) {
 						sub_state = 1;
-						audio.PlayCue(29);
+						audio.PlayCue(Cues.CUE_UI_BACK);
 					}
 					break;
 				case 4:
@@ -751,20 +746,20 @@ namespace Ralvelia {
 				case 1:
 					if (input.PushedUp()) {
 						SelectNextWave(true);
-						audio.PlayCue(31);
+						audio.PlayCue(Cues.CUE_UI_MOVE);
 					} else if (input.PushedDown()) {
 						SelectNextWave(false);
-						audio.PlayCue(31);
+						audio.PlayCue(Cues.CUE_UI_MOVE);
 					} else if (input.PushedSelect()) {
-						challenge = -1;
+						challenge = ChallengeType.NOT_CHALLENGE;
 						wave_num = start_wave[menu_selection2];
 						sub_state = 2;
-						audio.PlayCue(33);
+						audio.PlayCue(Cues.CUE_UI_CONFIRM);
 					} else if (input.PushedBack()) {
 						next_game_state = GameState.GS_MAIN_MENU;
 						sub_state = 0;
 						state_timer = 0f;
-						audio.PlayCue(29);
+						audio.PlayCue(Cues.CUE_UI_BACK);
 						ui_manager[1].DestroyAll();
 					} else if (input.PushedLeft()) {
 						NextScoreboardPage(true, 0);
@@ -779,7 +774,7 @@ namespace Ralvelia {
 					} else if (input.PushedWeapon()) {
 						sb_state = (sb_state + 1) % 3;
 						sb_page = 0;
-						audio.PlayCue(34);
+						audio.PlayCue(Cues.CUE_UI_DESELECT);
 						LoadSBData(sb_page, 0);
 						scoreboard_change_fade = 1f;
 					}
@@ -869,21 +864,21 @@ namespace Ralvelia {
 						SelectNextChallenge(true);
 						sb_page = 0;
 						LoadSBData(sb_page, menu_selection2+1);
-						audio.PlayCue(31);
+						audio.PlayCue(Cues.CUE_UI_MOVE);
 					} else if (input.PushedDown()) {
 						SelectNextChallenge(false);
 						sb_page = 0;
 						LoadSBData(sb_page, menu_selection2+1);
-						audio.PlayCue(31);
+						audio.PlayCue(Cues.CUE_UI_MOVE);
 					} else if (input.PushedSelect()) {
 						challenge = menu_selection2;
 						sub_state = 2;
-						audio.PlayCue(33);
+						audio.PlayCue(Cues.CUE_UI_CONFIRM);
 					} else if (input.PushedBack()) {
 						next_game_state = GameState.GS_MAIN_MENU;
 						sub_state = 0;
 						state_timer = 0f;
-						audio.PlayCue(29);
+						audio.PlayCue(Cues.CUE_UI_BACK);
 						ui_manager[1].DestroyAll();
 					} else if (input.PushedLeft()) {
 						NextScoreboardPage(true, menu_selection2+1);
@@ -898,7 +893,7 @@ namespace Ralvelia {
 					} else if (input.PushedWeapon()) {
 						sb_state = (sb_state + 1) % 3;
 						sb_page = 0;
-						audio.PlayCue(34);
+						audio.PlayCue(Cues.CUE_UI_DESELECT);
 						LoadSBData(sb_page, menu_selection2+1);
 						scoreboard_change_fade = 1f;
 					}
