@@ -58,8 +58,8 @@ namespace Ralvelia
             atlas_coordinates[12].height = 128;
             atlas_coordinates[13].left = 1;
             atlas_coordinates[13].top = 1;
-            atlas_coordinates[13].width = NUM_TEXT_CHARS;
-            atlas_coordinates[13].height = NUM_TEXT_CHARS;
+            atlas_coordinates[13].width = 256;
+            atlas_coordinates[13].height = 256;
             atlas_coordinates[14].left = 647;
             atlas_coordinates[14].top = 261;
             atlas_coordinates[14].width = 128;
@@ -190,8 +190,8 @@ namespace Ralvelia
             atlas_coordinates[45].height = 64;
             atlas_coordinates[46].left = 259;
             atlas_coordinates[46].top = 1;
-            atlas_coordinates[46].width = NUM_TEXT_CHARS;
-            atlas_coordinates[46].height = NUM_TEXT_CHARS;
+            atlas_coordinates[46].width = 256;
+            atlas_coordinates[46].height = 256;
             atlas_coordinates[47].left = 669;
             atlas_coordinates[47].top = 131;
             atlas_coordinates[47].width = 128;
@@ -446,7 +446,6 @@ namespace Ralvelia
     }
     void DrawPlayer() {
         Color c;
-        Vector2 v = Vector2.zero;
         for (int i=0;i<player_manager.num_players;i++) {
             if (player_manager.player[i].alive) {
                 c = Color.Lerp(
@@ -557,7 +556,7 @@ namespace Ralvelia
         }
     }
     void DrawParticles() {
-        ParticleManager pm = particle_manager[4];
+        ParticleManager pm = particle_manager[(int)ParticleType.DEBRIS];
         for (int i=0;i<pm.MAX_PARTICLES;i++) {
             if (pm.particle[i].alive) {
                 DrawSpriteCornerRotated(
@@ -568,7 +567,7 @@ namespace Ralvelia
                     pm.texture_index);
             }
         }
-        pm = particle_manager[2];
+        pm = particle_manager[(int)ParticleType.STAR];
         for (int i=0;i<pm.MAX_PARTICLES;i++) {
             if (pm.particle[i].alive) {
                 DrawSpriteRotated(
@@ -579,7 +578,7 @@ namespace Ralvelia
                     pm.texture_index);
             }
         }
-        pm = particle_manager[3];
+        pm = particle_manager[(int)ParticleType.GRADIENT];
         for (int i=0;i<pm.MAX_PARTICLES;i++) {
             if (pm.particle[i].alive) {
                 DrawSpriteRotated(
@@ -590,7 +589,7 @@ namespace Ralvelia
                     pm.texture_index);
             }
         }
-        pm = particle_manager[1];
+        pm = particle_manager[(int)ParticleType.STREAK];
         for (int i=0;i<pm.MAX_PARTICLES;i++) {
             if (pm.particle[i].alive) {
                 DrawSpriteRotated(
@@ -603,7 +602,7 @@ namespace Ralvelia
         }
     }
     public void DrawAdditiveParticles() {
-        ParticleManager pm = particle_manager[5];
+        ParticleManager pm = particle_manager[(int)ParticleType.DEBRIS2];
         for (int i=0;i<pm.MAX_PARTICLES;i++) {
             if (pm.particle[i].alive) {
                 DrawSpriteCornerRotated(
@@ -614,7 +613,7 @@ namespace Ralvelia
                     pm.texture_index);
             }
         }
-        pm = particle_manager[0];
+        pm = particle_manager[(int)ParticleType.DOT];
         for (int i=0;i<pm.MAX_PARTICLES;i++) {
             if (pm.particle[i].alive) {
                 DrawSpriteRotated(
@@ -627,7 +626,6 @@ namespace Ralvelia
         }
     }
     void DrawItems() {
-        Vector2 v = Vector2.zero;
         Color c;
         //bottoms
         for (int i = 0; i < ItemManager.MAX_ITEMS; i++) {
@@ -700,10 +698,9 @@ namespace Ralvelia
         public void DrawBoxGradientLeft(Color c,Vector2 v1,float sx, float sy, float alpha_mod) {
             //draw gradient
             Vector2 scaler = Vector2.right * sy + Vector2.up * sx;
-            Vector2 pos = v1;
             c.a = alpha_mod;
             DrawQuadRotated(
-                pos,
+                v1,
                 scaler,
                 DEGREES_90,
                 c,18);
@@ -712,10 +709,9 @@ namespace Ralvelia
         public void DrawBoxGradientRight(Color c,Vector2 v1,float sx, float sy, float alpha_mod) {
             //draw gradient
             Vector2 scaler = Vector2.right * sy + Vector2.up * sx;
-            Vector2 pos = v1;
             c.a = alpha_mod;
             DrawQuadRotated(
-                pos,
+                v1,
                 scaler,
                 DEGREES_270,
                 c,18);
