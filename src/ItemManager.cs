@@ -54,10 +54,10 @@ namespace Ralvelia
             }
         }
 
-        public int CreateItem(Vector2 pos, ItemType pt)
+        public int CreateItem(Vector2 pos, ItemType it)
         {
             item[next_item].Destroy(-1);
-            item[next_item].Create(pos, next_item, pt);
+            item[next_item].Create(pos, next_item, it);
             num_items++;
 
             int s = next_item;
@@ -140,10 +140,10 @@ namespace Ralvelia
             {
                 Player p = game.player_manager.player[p_num];
 
-                game.particle_manager[3].CreateGradientDebris(p.position, 70, 1.5f, 3f, p.color, p.color0, -0.01f, -0.008f, 0.12f, 0.2f, 0.3f, -0.001f, 0.001f, 20.0f);
-                game.particle_manager[0].CreateDotExplosionFriction(p.position, 100, 11.5f, 12.5f, p.color, p.color0, -0.012f, -0.01f, 0.04f);
-                game.particle_manager[0].CreateDotExplosionOffset(p.position, 150, 0f, 1.5f, p.color, p.color0, -0.012f, -0.01f, 180f);
-                game.particle_manager[1].CreateStreakExplosionOffset(p.position, 150, 1f, 4.5f, p.color, p.color0, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f, 180f);
+                game.particle_manager[(int)ParticleType.GRADIENT].CreateGradientDebris(p.position, 70, 1.5f, 3f, p.color, p.color0, -0.01f, -0.008f, 0.12f, 0.2f, 0.3f, -0.001f, 0.001f, 20.0f);
+                game.particle_manager[(int)ParticleType.DOT].CreateDotExplosionFriction(p.position, 100, 11.5f, 12.5f, p.color, p.color0, -0.012f, -0.01f, 0.04f);
+                game.particle_manager[(int)ParticleType.DOT].CreateDotExplosionOffset(p.position, 150, 0f, 1.5f, p.color, p.color0, -0.012f, -0.01f, 180f);
+                game.particle_manager[(int)ParticleType.STREAK].CreateStreakExplosionOffset(p.position, 150, 1f, 4.5f, p.color, p.color0, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f, 180f);
 
                 item[item_index].Destroy(p_num);
 
@@ -180,7 +180,7 @@ namespace Ralvelia
 
             if (item_index > -1)
             {
-                game.particle_manager[3].CreateGradientDebris(item[item_index].position, 2, 0f, 0.5f, item[item_index].color2, item[item_index].color, -0.01f, -0.008f, 0.12f, 0.2f, 0.3f, -0.001f, 0.001f, 20.0f + refire);
+                game.particle_manager[(int)ParticleType.GRADIENT].CreateGradientDebris(item[item_index].position, 2, 0f, 0.5f, item[item_index].color2, item[item_index].color, -0.01f, -0.008f, 0.12f, 0.2f, 0.3f, -0.001f, 0.001f, 20.0f + refire);
                 return true;
             }
 
@@ -224,23 +224,23 @@ namespace Ralvelia
                             game.AddBombDetonate();
                             if (game.player_manager.player[p].upgrades[6])
                             {
-                                game.particle_manager[2].CreateStreakExplosion(position, 80, 5f, 8f, color, color2, -0.012f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.6f);
-                                game.particle_manager[1].CreateStreakExplosion(position, 80, 2f, 6f, color, color2, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f);
-                                game.particle_manager[1].CreateStreakExplosionOffset(position, 200, 1f, 4f, color, color2, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f, 350.0f);
-                                game.particle_manager[0].CreateDotExplosion(position, 80, 0.5f, 4f, color, color2, -0.012f, -0.008f);
-                                game.particle_manager[0].CreateDotExplosionFriction(position, 120, 18f, 19f, color, color2, -0.013f, -0.011f, 0.037f);
-                                game.particle_manager[0].CreateDotExplosionOffset(position, 200, 0f, 2f, color, color2, -0.012f, -0.008f, 350f);
+                                game.particle_manager[(int)ParticleType.STAR].CreateStreakExplosion(position, 80, 5f, 8f, color, color2, -0.012f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.6f);
+                                game.particle_manager[(int)ParticleType.STREAK].CreateStreakExplosion(position, 80, 2f, 6f, color, color2, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f);
+                                game.particle_manager[(int)ParticleType.STREAK].CreateStreakExplosionOffset(position, 200, 1f, 4f, color, color2, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f, 350.0f);
+                                game.particle_manager[(int)ParticleType.DOT].CreateDotExplosion(position, 80, 0.5f, 4f, color, color2, -0.012f, -0.008f);
+                                game.particle_manager[(int)ParticleType.DOT].CreateDotExplosionFriction(position, 120, 18f, 19f, color, color2, -0.013f, -0.011f, 0.037f);
+                                game.particle_manager[(int)ParticleType.DOT].CreateDotExplosionOffset(position, 200, 0f, 2f, color, color2, -0.012f, -0.008f, 350f);
 
                                 game.BombKill(game.CreateExplosion(position, 390f, 570f, 8.0f, true));
                             }
                             else
                             {
-                                game.particle_manager[2].CreateStreakExplosion(position, 80, 4f, 7f, color, color2, -0.012f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.6f);
-                                game.particle_manager[1].CreateStreakExplosion(position, 80, 2f, 5f, color, color2, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f);
-                                game.particle_manager[1].CreateStreakExplosionOffset(position, 150, 1f, 4f, color, color2, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f, 250.0f);
-                                game.particle_manager[0].CreateDotExplosion(position, 80, 0.5f, 3f, color, color2, -0.012f, -0.008f);
-                                game.particle_manager[0].CreateDotExplosionFriction(position, 120, 16f, 17f, color, color2, -0.013f, -0.011f, 0.04f);
-                                game.particle_manager[0].CreateDotExplosionOffset(position, 150, 0f, 2f, color, color2, -0.012f, -0.008f, 250f);
+                                game.particle_manager[(int)ParticleType.STAR].CreateStreakExplosion(position, 80, 4f, 7f, color, color2, -0.012f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.6f);
+                                game.particle_manager[(int)ParticleType.STREAK].CreateStreakExplosion(position, 80, 2f, 5f, color, color2, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f);
+                                game.particle_manager[(int)ParticleType.STREAK].CreateStreakExplosionOffset(position, 150, 1f, 4f, color, color2, -0.012f, -0.008f, Vector2.right * 0.2f + Vector2.up * 0.5f, 250.0f);
+                                game.particle_manager[(int)ParticleType.DOT].CreateDotExplosion(position, 80, 0.5f, 3f, color, color2, -0.012f, -0.008f);
+                                game.particle_manager[(int)ParticleType.DOT].CreateDotExplosionFriction(position, 120, 16f, 17f, color, color2, -0.013f, -0.011f, 0.04f);
+                                game.particle_manager[(int)ParticleType.DOT].CreateDotExplosionOffset(position, 150, 0f, 2f, color, color2, -0.012f, -0.008f, 250f);
 
                                 game.BombKill(game.CreateExplosion(position, 290f, 470f, 8.0f, true));
                             }
@@ -249,24 +249,24 @@ namespace Ralvelia
                         case ItemType.EXTRA:
                             game.audio.PlayCuePos(1, position);
 
-                            game.particle_manager[4].CreateDebrisRotating(position, 15, -0.12f, 0.12f, color, color2, 0f, 0.2f, 0f, 0.01f, 0.8f, 1.3f, 1f);
-                            game.particle_manager[5].CreateDebrisRotating(position, 15, -0.1f, 0.1f, color, color2, 0f, 0.2f, 0f, 0.01f, 0.8f, 1.4f, 1f);
-                            game.particle_manager[5].CreateDebrisRotating(position, 15, -0.1f, 0.1f, color, color2, 0.15f, 0.2f, -0.001f, 0.001f, 0.5f, 0.8f, 1f);
+                            game.particle_manager[(int)ParticleType.DEBRIS].CreateDebrisRotating(position, 15, -0.12f, 0.12f, color, color2, 0f, 0.2f, 0f, 0.01f, 0.8f, 1.3f, 1f);
+                            game.particle_manager[(int)ParticleType.DEBRIS2].CreateDebrisRotating(position, 15, -0.1f, 0.1f, color, color2, 0f, 0.2f, 0f, 0.01f, 0.8f, 1.4f, 1f);
+                            game.particle_manager[(int)ParticleType.DEBRIS2].CreateDebrisRotating(position, 15, -0.1f, 0.1f, color, color2, 0.15f, 0.2f, -0.001f, 0.001f, 0.5f, 0.8f, 1f);
 
-                            game.particle_manager[0].CreateDotExplosionOffset(position, 120, 2.2f, 2.3f, color, color2, -0.013f, -0.01f, 15f);
-                            game.particle_manager[0].CreateDotExplosionOffset(position, 80, 2f, 2.5f, color, color2, -0.015f, -0.01f, 15f);
+                            game.particle_manager[(int)ParticleType.DOT].CreateDotExplosionOffset(position, 120, 2.2f, 2.3f, color, color2, -0.013f, -0.01f, 15f);
+                            game.particle_manager[(int)ParticleType.DOT].CreateDotExplosionOffset(position, 80, 2f, 2.5f, color, color2, -0.015f, -0.01f, 15f);
 
                             game.AddExtraLife(   );
                             break;
 
                         case ItemType.MULTIPLIER:
                             game.audio.PlayCuePos(21, position);
-                            game.particle_manager[1].CreateDirectionalStreaks(position, 10.0f, 10.0f, 25, Mathf.PI * 0.25f, 1.0f, 7.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.6f, 0.9f);
-                            game.particle_manager[1].CreateDirectionalStreaks(position, 10.0f, 10.0f, 25, Mathf.PI * -0.25f, 1.0f, 7.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.6f, 0.9f);
-                            game.particle_manager[1].CreateDirectionalStreaks(position, 10.0f, 10.0f, 25, Mathf.PI * 0.75f, 1.0f, 7.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.6f, 0.9f);
-                            game.particle_manager[1].CreateDirectionalStreaks(position, 10.0f, 10.0f, 25, Mathf.PI * -0.75f, 1.0f, 7.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.6f, 0.9f);
+                            game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 10.0f, 10.0f, 25, Mathf.PI * 0.25f, 1.0f, 7.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.6f, 0.9f);
+                            game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 10.0f, 10.0f, 25, Mathf.PI * -0.25f, 1.0f, 7.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.6f, 0.9f);
+                            game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 10.0f, 10.0f, 25, Mathf.PI * 0.75f, 1.0f, 7.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.6f, 0.9f);
+                            game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 10.0f, 10.0f, 25, Mathf.PI * -0.75f, 1.0f, 7.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.6f, 0.9f);
                             
-                            game.particle_manager[0].CreateDotExplosion(position, 80, 0f, 1.5f, color, color2, -0.015f, -0.01f);
+                            game.particle_manager[(int)ParticleType.DOT].CreateDotExplosion(position, 80, 0f, 1.5f, color, color2, -0.015f, -0.01f);
                             game.AddScoreMultiplier(game.challenge < 0 ? 2 : 10);
                             break;
                     }
@@ -316,8 +316,8 @@ namespace Ralvelia
                     timer = 3f;
                     pulse = (float)item_num % (2f * Mathf.PI);
 
-                    game.particle_manager[0].CreateDotExplosion(position, 60, 1f, 2f, color, color2, -0.015f, -0.01f);
-                    game.particle_manager[2].CreateStreakExplosion(position, 60, 2f, 3f, color, color2, -0.015f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.6f);
+                    game.particle_manager[(int)ParticleType.DOT].CreateDotExplosion(position, 60, 1f, 2f, color, color2, -0.015f, -0.01f);
+                    game.particle_manager[(int)ParticleType.STAR].CreateStreakExplosion(position, 60, 2f, 3f, color, color2, -0.015f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.6f);
 
                     game.audio.PlayCuePos(2, position);
                     break;
@@ -336,7 +336,7 @@ namespace Ralvelia
                     color4 = game.C_p4;
                     pulse = (float)item_num % (2f * Mathf.PI);
 
-                    game.particle_manager[5].CreateDebrisRotating(position, 8, -0.1f, 0.1f, color, color2, 0.15f, 0.2f, 0.005f, 0.009f, 0.8f, 1.2f, 1f);
+                    game.particle_manager[(int)ParticleType.DEBRIS2].CreateDebrisRotating(position, 8, -0.1f, 0.1f, color, color2, 0.15f, 0.2f, 0.005f, 0.009f, 0.8f, 1.2f, 1f);
                     game.audio.PlayCuePos(0, position);
                     break;
 
@@ -355,10 +355,10 @@ namespace Ralvelia
                     timer = 3f;
                     pulse = (float)item_num % (2f * Mathf.PI);
 
-                    game.particle_manager[1].CreateDirectionalStreaks(position, 5.0f, 5.0f, 15, Mathf.PI * 0.25f, 1.0f, 5.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.7f);
-                    game.particle_manager[1].CreateDirectionalStreaks(position, 5.0f, 5.0f, 15, Mathf.PI * -0.25f, 1.0f, 5.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.7f);
-                    game.particle_manager[1].CreateDirectionalStreaks(position, 5.0f, 5.0f, 15, Mathf.PI * 0.75f, 1.0f, 5.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.7f);
-                    game.particle_manager[1].CreateDirectionalStreaks(position, 5.0f, 5.0f, 15, Mathf.PI * -0.75f, 1.0f, 5.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.7f);
+                    game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5.0f, 5.0f, 15, Mathf.PI * 0.25f, 1.0f, 5.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.7f);
+                    game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5.0f, 5.0f, 15, Mathf.PI * -0.25f, 1.0f, 5.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.7f);
+                    game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5.0f, 5.0f, 15, Mathf.PI * 0.75f, 1.0f, 5.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.7f);
+                    game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5.0f, 5.0f, 15, Mathf.PI * -0.75f, 1.0f, 5.0f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.7f);
                     game.audio.PlayCuePos(19, position);
                     break;
             }
@@ -386,7 +386,7 @@ namespace Ralvelia
 
                         if (frame_effect > 0.5f)
                         {
-                            game.particle_manager[2].CreateStreakExplosion(position, 2, 2.5f, 7f - alpha * 3f, color, color2, -0.015f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.4f);
+                            game.particle_manager[(int)ParticleType.STAR].CreateStreakExplosion(position, 2, 2.5f, 7f - alpha * 3f, color, color2, -0.015f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.4f);
                         }
                     }
                     if (timer < 0f)
@@ -406,9 +406,9 @@ namespace Ralvelia
                     {
                         frame_effect = 0f;
 
-                        game.particle_manager[2].CreateStreakExplosion(position, 1, 1f, 2f, color, color2, -0.015f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.4f);
-                        game.particle_manager[0].CreateDotExplosion(position, 1, 0f, 0.8f, color, color2, -0.015f, -0.01f);
-                        game.particle_manager[0].CreateDotExplosionOffset(position, 1, 0.1f, 0.5f, color, color2, -0.015f, -0.01f, 15f);
+                        game.particle_manager[(int)ParticleType.STAR].CreateStreakExplosion(position, 1, 1f, 2f, color, color2, -0.015f, -0.01f, Vector2.right * 0.15f + Vector2.up * 0.4f);
+                        game.particle_manager[(int)ParticleType.DOT].CreateDotExplosion(position, 1, 0f, 0.8f, color, color2, -0.015f, -0.01f);
+                        game.particle_manager[(int)ParticleType.DOT].CreateDotExplosionOffset(position, 1, 0.1f, 0.5f, color, color2, -0.015f, -0.01f, 15f);
                     }
                     break;
 
@@ -416,8 +416,8 @@ namespace Ralvelia
                     if (frame_effect > 0.5f)
                     {
                         frame_effect = 0f;
-                        game.particle_manager[4].CreateDebrisRotating(position, 1, -0.08f, 0.08f, color, color2, 0.15f, 0.2f, -0.002f, 0.002f, 1f, 1.5f, 1f);
-                        game.particle_manager[5].CreateDebrisRotating(position, 1, -0.06f, 0.06f, color, color2, 0.16f, 0.19f, -0.002f, 0.002f, 2f, 2.5f, 1f);
+                        game.particle_manager[(int)ParticleType.DEBRIS].CreateDebrisRotating(position, 1, -0.08f, 0.08f, color, color2, 0.15f, 0.2f, -0.002f, 0.002f, 1f, 1.5f, 1f);
+                        game.particle_manager[(int)ParticleType.DEBRIS2].CreateDebrisRotating(position, 1, -0.06f, 0.06f, color, color2, 0.16f, 0.19f, -0.002f, 0.002f, 2f, 2.5f, 1f);
                     }
                     break;
 
@@ -432,13 +432,13 @@ namespace Ralvelia
                         {
                             if (alternate)
                             {
-                                game.particle_manager[1].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * 0.25f, 2.5f, 7f - alpha * 3f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.6f);
-                                game.particle_manager[1].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * -0.25f, 2.5f, 7f - alpha * 3f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.6f);
+                                game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * 0.25f, 2.5f, 7f - alpha * 3f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.6f);
+                                game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * -0.25f, 2.5f, 7f - alpha * 3f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.6f);
                             }
                             else
                             {
-                                game.particle_manager[1].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * 0.75f, 2.5f, 7f - alpha * 3f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.6f);
-                                game.particle_manager[1].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * -0.75f, 2.5f, 7f - alpha * 3f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.6f);
+                                game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * 0.75f, 2.5f, 7f - alpha * 3f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.6f);
+                                game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * -0.75f, 2.5f, 7f - alpha * 3f, color, color2, -0.012f, -0.008f, 0.2f, 0.4f, 0.6f);
                             }
                         }
                     }
@@ -449,14 +449,14 @@ namespace Ralvelia
 
                         if (alternate)
                         {
-                            game.particle_manager[1].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * 0.25f, 1.0f, 2.5f, color, color2, -0.012f, -0.01f, 0.2f, 0.4f, 0.5f);
-                            game.particle_manager[1].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * -0.25f, 1.0f, 2.5f, color, color2, -0.012f, -0.01f, 0.2f, 0.4f, 0.5f);
-                            game.particle_manager[0].CreateDotExplosion(position, 1, 0.2f, 0.8f, color, color2, -0.015f, -0.01f);
+                            game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * 0.25f, 1.0f, 2.5f, color, color2, -0.012f, -0.01f, 0.2f, 0.4f, 0.5f);
+                            game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * -0.25f, 1.0f, 2.5f, color, color2, -0.012f, -0.01f, 0.2f, 0.4f, 0.5f);
+                            game.particle_manager[(int)ParticleType.DOT].CreateDotExplosion(position, 1, 0.2f, 0.8f, color, color2, -0.015f, -0.01f);
                         }
                         else
                         {
-                            game.particle_manager[1].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * 0.75f, 1.0f, 2.5f, color, color2, -0.012f, -0.01f, 0.2f, 0.4f, 0.5f);
-                            game.particle_manager[1].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * -0.75f, 1.0f, 2.5f, color, color2, -0.012f, -0.01f, 0.2f, 0.4f, 0.5f);
+                            game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * 0.75f, 1.0f, 2.5f, color, color2, -0.012f, -0.01f, 0.2f, 0.4f, 0.5f);
+                            game.particle_manager[(int)ParticleType.STREAK].CreateDirectionalStreaks(position, 5f, 5f, 1, Mathf.PI * -0.75f, 1.0f, 2.5f, color, color2, -0.012f, -0.01f, 0.2f, 0.4f, 0.5f);
                         }
 
                         alternate = !alternate;

@@ -68,7 +68,7 @@ namespace Ralvelia {
 			stats.lifetime_playtime = PreviewLabs.PlayerPrefs.GetLong("lifetime_playtime",stats.lifetime_playtime);
 			stats.defeated_waves = PreviewLabs.PlayerPrefs.GetLong("defeated_waves",stats.defeated_waves);
 			stats.defeated_challenges = PreviewLabs.PlayerPrefs.GetLong("defeated_challenges",stats.defeated_challenges);
-			for(int i=0;i<RGame.SCOREBOARDS*100;i++)
+			for(int i=0;i<RGame.SCOREBOARDS*Stats.MAX_LOCALS;i++)
 			{
 				stats.local_scores[i] =  PreviewLabs.PlayerPrefs.GetLong("local_scores"+i,0);
 				stats.local_extras[i] = PreviewLabs.PlayerPrefs.GetString("local_extras"+i,string.Empty);
@@ -140,7 +140,7 @@ namespace Ralvelia {
 			PreviewLabs.PlayerPrefs.SetLong("lifetime_playtime",stats.lifetime_playtime);
 			PreviewLabs.PlayerPrefs.SetLong("defeated_waves",stats.defeated_waves);
 			PreviewLabs.PlayerPrefs.SetLong("defeated_challenges",stats.defeated_challenges);
-			for(int i=0;i<RGame.SCOREBOARDS*100;i++)
+			for(int i=0;i<RGame.SCOREBOARDS*Stats.MAX_LOCALS;i++)
 			{
 				PreviewLabs.PlayerPrefs.SetLong("local_scores"+i,stats.local_scores[i]);
 				PreviewLabs.PlayerPrefs.SetString("local_extras"+i,stats.local_extras[i]);
@@ -181,11 +181,11 @@ namespace Ralvelia {
 		{
 			switch(c)
 			{
-			case 0: return("PURSUIT");
-			case 1: return("DIVISION");
-			case 2: return("ENTROPY");
-			case 3: return("FIREPOWER");
-			case 4: return("FOCUS");
+			case ChallengeType.C_SWARM: return("PURSUIT");
+			case ChallengeType.C_SINE: return("DIVISION");
+			case ChallengeType.C_REFLECT: return("ENTROPY");
+			case ChallengeType.C_BACK: return("FIREPOWER");
+			case ChallengeType.C_CREEP: return("FOCUS");
 			}
 			return(string.Empty);
 		}
@@ -193,9 +193,9 @@ namespace Ralvelia {
 		public void UpdateAllLeaderboards()
 		{
 			long player_score = stats.GetPlayerBestScore(player_name,0);
-			string player_extra = stats.GetPlayerBestExtra(player_name,0).ToString();
+			string player_extra = stats.GetPlayerBestExtra(player_name,0);
 			game_manager.LeaderboardSend(player_name,0,player_score,player_extra);
-			for(int i=0;i<5;i++)
+			for(int i=0;i<RGame.CHALLENGES;i++)
 			{
 				player_score = stats.GetPlayerBestScore(player_name,i+1);
 				player_extra = stats.GetPlayerBestExtra(player_name,i+1);
