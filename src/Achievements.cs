@@ -5,9 +5,9 @@ namespace Ralvelia
 	{
 		// slots named by the wave code (6, 9, 10, 11 are in Achievement)
 		public const int ACHIEVE_TWENTY_WAVES = 12;
-		public const int ACHIEVE_FORTY_WAVES = 13;
+		public const int ACHIEVE_CHALLENGE_COMPLETE = 13;
 		public const int ACHIEVE_WAVE_STREAK = 14;
-		public const int ACHIEVE_DOUBLE_WORDS = 15;
+		public const int ACHIEVE_HUNDRED_WAVES = 15;
 
 		public string[] achieve_names;
 		public long[] achieve_value;		// -1 for a one-off
@@ -39,9 +39,9 @@ namespace Ralvelia
 			Set((int)Achievement.BLAZING_ATTACK, "OVERHEAT BALLISTICS", -1L);
 			Set((int)Achievement.WEAPON_SWITCHER, "SWITCH WEAPONS", -1L);
 			Set(ACHIEVE_TWENTY_WAVES, "REACH WAVE 20", 20L);
-			Set(ACHIEVE_FORTY_WAVES, "COMPLETE A CHALLENGE", -1L);
+			Set(ACHIEVE_CHALLENGE_COMPLETE, "COMPLETE A CHALLENGE", -1L);
 			Set(ACHIEVE_WAVE_STREAK, "10 WAVES WITHOUT DYING", 10L);
-			Set(ACHIEVE_DOUBLE_WORDS, "COMPLETE 100 WAVES", 100L);
+			Set(ACHIEVE_HUNDRED_WAVES, "COMPLETE 100 WAVES", 100L);
 			Set(16, "500,000 IN ALL CHALLENGES", RGame.CHALLENGES);	// counts the challenges marked
 			Set(17, "1,000,000 IN A CHALLENGE", 1000000L);
 			Set(18, "1,000,000 IN WAVE MODE", 1000000L);

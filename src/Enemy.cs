@@ -457,7 +457,7 @@ namespace Ralvelia
             }
             if (spawn_effects)
             {
-                game.particle_manager[4].CreateDebrisRotating(position, (int)(4 * exp_modifier), -0.1f, 0.1f, color3, color3, 0f, 0.1f, 0.0020f * exp_modifier, 0.003f * exp_modifier, 1f, 1.5f, 1f);
+                game.particle_manager[(int)ParticleType.DEBRIS].CreateDebrisRotating(position, (int)(4 * exp_modifier), -0.1f, 0.1f, color3, color3, 0f, 0.1f, 0.0020f * exp_modifier, 0.003f * exp_modifier, 1f, 1.5f, 1f);
             }
         }
         
@@ -477,11 +477,11 @@ namespace Ralvelia
                 {
                     if (counts && spawn_children && !game.two_player)
                     {
-                        game.particle_manager[0].CreateDotExplosion(position, (int)(12 * exp_modifier), 0.1f, 0.2f + 0.3f * exp_modifier, color2, color3, -0.015f, -0.010f);
+                        game.particle_manager[(int)ParticleType.DOT].CreateDotExplosion(position, (int)(12 * exp_modifier), 0.1f, 0.2f + 0.3f * exp_modifier, color2, color3, -0.015f, -0.010f);
                     }
                     else
                     {
-                        game.particle_manager[0].CreateDotExplosion(position, (int)(6 * exp_modifier), 0.1f, 0.2f + 0.3f * exp_modifier, color2, color3, -0.015f, -0.010f);
+                        game.particle_manager[(int)ParticleType.DOT].CreateDotExplosion(position, (int)(6 * exp_modifier), 0.1f, 0.2f + 0.3f * exp_modifier, color2, color3, -0.015f, -0.010f);
                     }
                     if (type == EnemyType.BULLET)
                     {
@@ -544,11 +544,11 @@ namespace Ralvelia
 
                 if (counts)
                 {
-                    game.particle_manager[4].CreateDebrisExplosion(position, (int)(5 * exp_modifier), 0.1f, 0.5f, color4, color3, 0.2f*scale.x, 0.4f*scale.x, 0.001f, 0.004f*scale.x, 0.7f, 1.2f, 1f);
+                    game.particle_manager[(int)ParticleType.DEBRIS].CreateDebrisExplosion(position, (int)(5 * exp_modifier), 0.1f, 0.5f, color4, color3, 0.2f*scale.x, 0.4f*scale.x, 0.001f, 0.004f*scale.x, 0.7f, 1.2f, 1f);
                 }
 
-                game.particle_manager[2].CreateStreakExplosion(position, (int)(22 * exp_modifier), 3, 7, color4, color3, -0.012f, -0.010f, Vector2.right * 0.15f + Vector2.up * 0.6f);
-                game.particle_manager[0].CreateDotExplosion(position, (int)(22 * exp_modifier), 0.3f + 0.9f * exp_modifier, 0.4f + 1.2f * exp_modifier, color3, color3, -0.015f, -0.010f);
+                game.particle_manager[(int)ParticleType.STAR].CreateStreakExplosion(position, (int)(22 * exp_modifier), 3, 7, color4, color3, -0.012f, -0.010f, Vector2.right * 0.15f + Vector2.up * 0.6f);
+                game.particle_manager[(int)ParticleType.DOT].CreateDotExplosion(position, (int)(22 * exp_modifier), 0.3f + 0.9f * exp_modifier, 0.4f + 1.2f * exp_modifier, color3, color3, -0.015f, -0.010f);
 
                 if (spawn_children && type == EnemyType.METEOR)
                 {
@@ -600,7 +600,7 @@ namespace Ralvelia
                         if (frame_effect > 0.5f)
                         {
                             frame_effect = 0;
-                            game.particle_manager[5].CreateDebrisRotating(position, 1, -0.1f, 0.1f, color3, color3, 0.15f, 0.2f, 0.001f, 0.002f, 1.2f, 1.5f, 1f);
+                            game.particle_manager[(int)ParticleType.DEBRIS2].CreateDebrisRotating(position, 1, -0.1f, 0.1f, color3, color3, 0.15f, 0.2f, 0.001f, 0.002f, 1.2f, 1.5f, 1f);
                         }
                     }
                     else
@@ -610,7 +610,7 @@ namespace Ralvelia
                         if (timer < 0)
                         {
                             alternate = true;
-                            game.particle_manager[5].CreateDebrisRotating(position, 8, -0.1f, 0.1f, color3, color3, 0.15f, 0.2f, 0.002f, 0.005f, 0.9f, 1.2f, 1f);
+                            game.particle_manager[(int)ParticleType.DEBRIS2].CreateDebrisRotating(position, 8, -0.1f, 0.1f, color3, color3, 0.15f, 0.2f, 0.002f, 0.005f, 0.9f, 1.2f, 1f);
                         }
                     }
                     break;
@@ -643,7 +643,7 @@ namespace Ralvelia
                     if (frame_effect > 3f)
                     {
                         frame_effect = 0;
-                        game.particle_manager[5].CreateDebrisDirectional(position + movement, direction, speed, rotation - (float)(Math.PI*0.25) + Random.Range(-1*1.1f, 1*1.1f), color3, color3, 0.18f, 0.003f, 0.006f, 2, 2.5f, 1);
+                        game.particle_manager[(int)ParticleType.DEBRIS2].CreateDebrisDirectional(position + movement, direction, speed, rotation - (float)(Math.PI*0.25) + Random.Range(-1*1.1f, 1*1.1f), color3, color3, 0.18f, 0.003f, 0.006f, 2, 2.5f, 1);
                     }
                     break;
 
@@ -654,7 +654,7 @@ namespace Ralvelia
                     if (frame_effect > 0.5f)
                     {
                         frame_effect = 0;
-                        game.particle_manager[3].CreateGradientDebris(position, 2, 0.25f, 0.75f, color, color3, -0.015f, -0.015f, 0.12f, 0.4f, 0.6f, -0.001f, 0.001f, 200f);
+                        game.particle_manager[(int)ParticleType.GRADIENT].CreateGradientDebris(position, 2, 0.25f, 0.75f, color, color3, -0.015f, -0.015f, 0.12f, 0.4f, 0.6f, -0.001f, 0.001f, 200f);
                     }
                     break;
 
@@ -1172,7 +1172,7 @@ namespace Ralvelia
                     else
                     {
                         AddMotionOnce(dir*(shot_push*push));
-                        game.particle_manager[3].CreateSpreadGradientPoint(pos, 2, rotation + (float)(Math.PI*0.5), 0, 1.5f, color2, color3, -0.020f, -0.015f, 0.15f, 0.4f, 0.5f);
+                        game.particle_manager[(int)ParticleType.GRADIENT].CreateSpreadGradientPoint(pos, 2, rotation + (float)(Math.PI*0.5), 0, 1.5f, color2, color3, -0.020f, -0.015f, 0.15f, 0.4f, 0.5f);
                         game.shots_blocked++;
                         if (game.sound_shield < 1)
                         {
@@ -1229,7 +1229,7 @@ namespace Ralvelia
                     {
                         AddMotionOnce(dir * shot_push);
                         float spread_rot = game.VectorToAngle(dir) + (float)Math.PI / 2;
-                        game.particle_manager[3].CreateSpreadGradientPoint(pos, 3, spread_rot, 0, 1.5f, game.C_eE, game.C_eE, -0.020f, -0.015f, 0.15f, 0.4f, 0.5f);
+                        game.particle_manager[(int)ParticleType.GRADIENT].CreateSpreadGradientPoint(pos, 3, spread_rot, 0, 1.5f, game.C_eE, game.C_eE, -0.020f, -0.015f, 0.15f, 0.4f, 0.5f);
                         if (game.sound_shield < 1)
                         {
                             game.audio.PlayCuePos(12, position);
@@ -1240,7 +1240,7 @@ namespace Ralvelia
                     {
                         AddMotionOnce(dir * 0.1f);
                         float spread_rot = game.VectorToAngle(dir) + (float)Math.PI / 2;
-                        game.particle_manager[3].CreateSpreadGradientPoint(pos, 3, spread_rot, 0, 1.5f, color3, color3, -0.020f, -0.015f, 0.15f, 0.4f, 0.5f);
+                        game.particle_manager[(int)ParticleType.GRADIENT].CreateSpreadGradientPoint(pos, 3, spread_rot, 0, 1.5f, color3, color3, -0.020f, -0.015f, 0.15f, 0.4f, 0.5f);
                         if (game.sound_shield < 1)
                         {
                             game.audio.PlayCuePos(12, position);

@@ -410,7 +410,7 @@ namespace Ralvelia {
 							}
 
 							if ( c_timer <= 0 ) {
-								achievements.AchieveAdd( Achievements.ACHIEVE_FORTY_WAVES );	// WIN!
+								achievements.AchieveAdd( Achievements.ACHIEVE_CHALLENGE_COMPLETE );	// WIN!
 								audio.PlayCue( Cues.CUE_WAVE_FINISH );
 
 								state_timer = 0;
@@ -440,7 +440,7 @@ namespace Ralvelia {
 							if ( enemies_killed >= d_kill_goal ) {
 								no_death_wave_streak++;
 								achievements.AchieveMax( Achievements.ACHIEVE_WAVE_STREAK, no_death_wave_streak );
-								achievements.AchieveAdd( Achievements.ACHIEVE_DOUBLE_WORDS );
+								achievements.AchieveAdd( Achievements.ACHIEVE_HUNDRED_WAVES );
 								state_timer = 0;
 								enemies_killed = 0;
 								audio.PlayCue( Cues.CUE_WAVE_FINISH );

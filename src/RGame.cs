@@ -72,8 +72,8 @@ namespace Ralvelia {
 		public float z_offset;
 		private int start_index;
 		public CharacterInfo[] char_infos = new CharacterInfo[NUM_TEXT_CHARS];
-		public int char_res_w = NUM_TEXT_CHARS;
-		public int char_res_h = NUM_TEXT_CHARS;
+		public int char_res_w = 256;
+		public int char_res_h = 256;
 		public int char_height = 48;
 		public int char_base = 39;
 		public bool slow_frametime;

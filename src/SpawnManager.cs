@@ -1339,7 +1339,7 @@ namespace Ralvelia
 				this.game.enemy_manager.CreateEnemy (node + offset, 0f, EnemyType.SWARM);
 			}
 			float debri_size = 0.04f + (float)this.group_size_swarm * 0.005f;
-			this.game.particle_manager [4].CreateDebrisRotating (node, this.group_size_swarm, -0.1f, 0.1f, this.game.C_eG, this.game.C_eG, debri_size, debri_size * 2.5f, 0.003f, 0.006f, 1f, 1.5f, 1f);
+			this.game.particle_manager [(int)ParticleType.DEBRIS].CreateDebrisRotating (node, this.group_size_swarm, -0.1f, 0.1f, this.game.C_eG, this.game.C_eG, debri_size, debri_size * 2.5f, 0.003f, 0.006f, 1f, 1.5f, 1f);
 		}
 		
 		public void SpawnMine ()
@@ -1351,7 +1351,7 @@ namespace Ralvelia
 				this.game.enemy_manager.CreateEnemy (node + offset, 0f, EnemyType.MINE);
 			}
 			float debri_size = 0.04f + (float)this.group_size_mine * 0.005f;
-			this.game.particle_manager [4].CreateDebrisRotating (node, this.group_size_mine, -0.1f, 0.1f, this.game.C_eI, this.game.C_eI, debri_size, debri_size * 2.5f, 0.003f, 0.006f, 1f, 1.5f, 1f);
+			this.game.particle_manager [(int)ParticleType.DEBRIS].CreateDebrisRotating (node, this.group_size_mine, -0.1f, 0.1f, this.game.C_eI, this.game.C_eI, debri_size, debri_size * 2.5f, 0.003f, 0.006f, 1f, 1.5f, 1f);
 		}
 		
 		public void SpawnMini ()
