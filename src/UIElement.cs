@@ -940,7 +940,7 @@ namespace Ralvelia
 
             string s1 = string.Empty;
             c = game.C_ui_o1;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < RGame.CHALLENGES; i++)
             {
                 SelectAndDrawSmallMessageHighlightFade2(game.GetChallengeName(i), fake_pos + fake_pos2 * (-4 + i*2) + offset * 1.4f, i, false);
                 s1 = game.ConvertToScore(game.challenge_scores[i]) + " - " + game.challenge_extra[i];
@@ -1012,18 +1012,18 @@ namespace Ralvelia
                 position - Vector2.up * (game.arena_height * 0.5f - 26) - offset*1.2f, STRING_OFFSET, StringOffset.CENTER, c, 255f);
 
             string s;
-            float enemies_left, c_shake;
+            float bar_fill, c_shake;
             
-            if (game.challenge > -1)
+            if (game.challenge > ChallengeType.NOT_CHALLENGE)
             {
                 s = game.FloatToStringTime(game.c_timer);
-                enemies_left = game.c_timer/RGame.CHALLENGE_TIME;
+                bar_fill = game.c_timer/RGame.CHALLENGE_TIME;
                 c_shake = game.c_timer < 10 ? anim_state2 : 0f;
             }
             else
             {
                 s = game.enemies_killed.ToString() + "/" + game.d_kill_goal.ToString();
-                enemies_left = (float)game.enemies_killed/(float)game.d_kill_goal;
+                bar_fill = (float)game.enemies_killed/(float)game.d_kill_goal;
                 c_shake = game.score_recent_fade;
             }
             Vector2 fake_pos = position - Vector2.up * (game.arena_height*0.5f - 58);
@@ -1033,7 +1033,7 @@ namespace Ralvelia
             c = game.C_black;
             DrawBox(c, fake_pos, 300 - 2, 10, 255f);
             c = game.C_ui_bg1;
-            DrawBox(c, fake_pos, (300 - 4) * enemies_left, 8, 255f);
+            DrawBox(c, fake_pos, (300 - 4) * bar_fill, 8, 255f);
             c = Color.Lerp(game.C_ui_bg4, game.C_ui_fg1, c_shake);
             DrawStringSmall(s, fake_pos + Vector2.up*1f + offset*0.6f, STRING_OFFSET, StringOffset.CENTER, c, 255f);
 
@@ -1088,7 +1088,6 @@ namespace Ralvelia
         public void DrawWeaponSlot(Vector2 pos, int p_num, string s)
         {
             Color c;
-            Vector2 orig_pos = pos;
             if(game.player_manager.player[p_num].alive)
             {
             c = Color.Lerp(game.C_ui_bg1, game.C_ui_fg2, game.player_manager.player[p_num].switch_weapon_fade);
@@ -1337,7 +1336,7 @@ namespace Ralvelia
             Vector2 fake_pos2 = Vector2.up * -80 + offset * 1.4f;
             fake_pos2.x -= 100;
             c = game.C_ui_fg0;
-            if (game.challenge > -1)
+            if (game.challenge > ChallengeType.NOT_CHALLENGE)
             {
                 DrawStringSmall("FULL GAMEPLAY SPEED AND SCORING SYSTEM", fake_pos + fake_pos2, STRING_OFFSET, StringOffset.LEFT, c, 255f);
                 fake_pos2.y += SMALL_STRING * 2 + 2;
@@ -1359,9 +1358,9 @@ namespace Ralvelia
                 DrawStringSmall("WAVES CONTINUE INFINITELY", fake_pos + fake_pos2, STRING_OFFSET, StringOffset.LEFT, c, 255f);
             }
            
-            SelectAndDrawSmallMessageHighlightFade("PRACTICE", fake_pos + Vector2.up * 50 + offset * 1.2f, 1, game.challenge > -1 || game.wave_num >= 40);
+            SelectAndDrawSmallMessageHighlightFade("PRACTICE", fake_pos + Vector2.up * 50 + offset * 1.2f, 1, game.challenge > ChallengeType.NOT_CHALLENGE || game.wave_num >= 40);
             fake_pos2.y = 90;
-            if(game.challenge > -1)
+            if(game.challenge > ChallengeType.NOT_CHALLENGE)
             {
                 c = game.C_ui_bg2;
                 DrawStringSmall("NO PRACTICE IN CHALLENGES", fake_pos + fake_pos2, STRING_OFFSET, StringOffset.LEFT, c, 255f);
@@ -1664,7 +1663,7 @@ namespace Ralvelia
             fake_pos1.y += CONTROL_SPACING;
             DrawStringSmall(game.GetPauseTips2(game.pause_tips_index), fake_pos1 + offset + Vector2.up*1, STRING_OFFSET, StringOffset.CENTER, c, 255f);
 
-            if(game.challenge > -1 && game.pause_menu)
+            if(game.challenge > ChallengeType.NOT_CHALLENGE && game.pause_menu)
             {
                 fake_pos1.x = position.x - 400;
                 fake_pos1.y = position.y + 99;
@@ -1923,9 +1922,8 @@ namespace Ralvelia
         public void DrawBox(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
         {
             Vector2 v2 = Vector2.right * sx + Vector2.up * sy;
-            Vector2 v4 = v1;
             c.a = alpha*alpha_mod*CONVERT;
-            game.DrawSprite(v4, v2 * BOX_SCALE, c, 7);
+            game.DrawSprite(v1, v2 * BOX_SCALE, c, 7);
         }
         public void DrawBoxGradientUpDown(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
         {
@@ -1938,9 +1936,8 @@ namespace Ralvelia
         public void DrawBoxGradientUpDown(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
         {
             Vector2 v2 = Vector2.right * sx + Vector2.up * sy;
-            Vector2 v4 = v1;
             c.a = alpha*alpha_mod*CONVERT;
-            game.DrawSprite(v4, v2 * BOX_SCALE, c, 8);
+            game.DrawSprite(v1, v2 * BOX_SCALE, c, 8);
         }
         public void DrawBoxGradientLeftRight(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
         {
@@ -1960,9 +1957,8 @@ namespace Ralvelia
             float temp = v3.x;
             v3.x = v3.y;
             v3.y = temp;
-            Vector2 v4 = v1;
             c.a = alpha*alpha_mod*CONVERT;
-            game.DrawSpriteRotated(v4, v3 * BOX_SCALE, Mathf.PI/2f, c, 8);
+            game.DrawSpriteRotated(v1, v3 * BOX_SCALE, Mathf.PI/2f, c, 8);
         }
         public void DrawBoxGradientDown(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
         {
@@ -1974,9 +1970,8 @@ namespace Ralvelia
         public void DrawBoxGradientDown(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
         {
             Vector2 v2 = Vector2.right * sx + Vector2.up * sy;
-            Vector2 v4 = v1;
             c.a = alpha*alpha_mod*CONVERT;
-            game.DrawSpriteRotated(v4, v2 * BOX_SCALE, Mathf.PI, c, 18);
+            game.DrawSpriteRotated(v1, v2 * BOX_SCALE, Mathf.PI, c, 18);
         }
         public void DrawBoxGradientUp(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
         {
@@ -1988,9 +1983,8 @@ namespace Ralvelia
         public void DrawBoxGradientUp(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
         {
             Vector2 v2 = Vector2.right * sx + Vector2.up * sy;
-            Vector2 v4 = v1;
             c.a = alpha*alpha_mod*CONVERT;
-            game.DrawSpriteRotated(v4, v2 * BOX_SCALE, 0f, c, 18);
+            game.DrawSpriteRotated(v1, v2 * BOX_SCALE, 0f, c, 18);
         }
         public void DrawBoxGradientLeft(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
         {
@@ -2008,9 +2002,8 @@ namespace Ralvelia
             float temp = v3.x;
             v3.x = v3.y;
             v3.y = temp;
-            Vector2 v4 = v1;
             c.a = alpha*alpha_mod*CONVERT;
-            game.DrawSpriteRotated(v4, v3 * BOX_SCALE, Mathf.PI/2f, c, 18);
+            game.DrawSpriteRotated(v1, v3 * BOX_SCALE, Mathf.PI/2f, c, 18);
         }
         public void DrawBoxGradientRight(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
         {
@@ -2030,9 +2023,8 @@ namespace Ralvelia
             float temp = v3.x;
             v3.x = v3.y;
             v3.y = temp;
-            Vector2 v4 = v1;
             c.a = alpha*alpha_mod*CONVERT;
-            game.DrawSpriteRotated(v4, v3 * BOX_SCALE, 3f*Mathf.PI/2f, c, 18);
+            game.DrawSpriteRotated(v1, v3 * BOX_SCALE, 3f*Mathf.PI/2f, c, 18);
         }
     }
 }
